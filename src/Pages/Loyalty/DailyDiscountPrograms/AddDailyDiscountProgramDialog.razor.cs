@@ -1,0 +1,5 @@
+namespace BeldeBex.Client.Pages.Loyalty.DailyDiscountPrograms;
+
+public partial class AddDailyDiscountProgramDialogModel
+{
+}

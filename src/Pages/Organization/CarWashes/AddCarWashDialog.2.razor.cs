@@ -1,0 +1,18 @@
+using Blazored.LocalStorage;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.Configuration;
+using MudBlazor;
+using BeldeBex.Client.Components.Dialogs;
+using BeldeBex.Client.Gateways;
+using BeldeBex.Common.Commands;
+using BeldeBex.Common.Dto;
+using System.Net.Http;
+using System.Net.Http.Json;
+
+namespace BeldeBex.Client.Pages.Organization.CarWashes;
+
+public partial class AddCarWashDialog : AddCarWashDialogModel
+{ 
+}

@@ -1,0 +1,62 @@
+using Microsoft.AspNetCore.Components;
+using BeldeBex.Client.Services.Bl;
+using BeldeBex.Common.Dto;
+using BeldeBex.Common.Dto.Users;
+using System;
+
+namespace BeldeBex.Client.Pages.Organization.Companies;
+
+public class AddCompanyDialogModel : _Base.AddDialogComponentBase<CompanyDto, 
+	Common.CQRS.Companies.CreateCommand, ICompaniesApi>
+{
+    private IEnumerable<CompanyOwnerDto> _owners = Array.Empty<CompanyOwnerDto>();
+    private CompanyOwnerDto? _selectedCompanyOwner;
+
+    [Inject]
+    public required ICompanyOwnersApi CompanyOwnersApi { get; set; }
+
+    protected CompanyOwnerDto? SelectedCompanyOwner
+    {
+        get => _selectedCompanyOwner;
+        // Any value that is null or equal to the current owner clears the selection and
+        // Command.OwnerId. Picking the same owner twice therefore leaves the company without an
+        // owner.
+        set
+        {
+            if (value is not null && value != _selectedCompanyOwner)
+            {
+                _selectedCompanyOwner = value;
+                Command.OwnerId = value.Id;
+
+                StateHasChanged();
+            } else
+            {
+                _selectedCompanyOwner = null;
+                Command.OwnerId = null;
+
+                StateHasChanged();
+            }
+        }
+    }
+
+    protected override async Task OnInitializedAsync()
+    {
+        // Only the Items of this one query are kept. Search runs over this list and makes no
+        // further calls.
+        _owners = (await CompanyOwnersApi.Get(new Common.CQRS.CompanyOwners.GetQuery())).Items;
+    }
+
+    protected Task<IEnumerable<CompanyOwnerDto>> SearchCompanyOwners(string arg)
+    {
+        if (String.IsNullOrEmpty(arg))
+        {
+            return Task.FromResult(_owners);
+        }
+
+        // Name must start with the text, but Address may contain it anywhere. Both comparisons
+        // ignore case and use invariant culture.
+        return Task.FromResult(_owners.Where(c =>
+            c.Name.StartsWith(arg, StringComparison.InvariantCultureIgnoreCase)
+            || c.Address.Contains(arg, StringComparison.InvariantCultureIgnoreCase)));
+    }
+}

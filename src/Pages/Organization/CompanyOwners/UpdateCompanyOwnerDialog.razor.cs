@@ -1,0 +1,9 @@
+using Microsoft.AspNetCore.Components;
+
+
+
+namespace BeldeBex.Client.Pages.Organization.CompanyOwners;
+
+public partial class UpdateCompanyOwnerDialog : UpdateCompanyOwnerDialogModel
+{
+}
