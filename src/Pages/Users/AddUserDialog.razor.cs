@@ -9,6 +9,7 @@ using BeldeBex.Common.CQRS.Users;
 using BeldeBex.Common.Dto.Authorization;
 using BeldeBex.Client.Pages._Base;
 using BeldeBex.Common.Extensions;
+using BeldeBex.Common.Dto.Users;
 namespace BeldeBex.Client.Pages.Users
 {
 
@@ -58,20 +59,20 @@ namespace BeldeBex.Client.Pages.Users
 
         private void BuildFields(RenderTreeBuilder fields)
         {
-            fields.OpenComponent<MudSelect<DrarilorRoles>>(0);
+            fields.OpenComponent<MudSelect<UserRole>>(0);
             fields.AddAttribute(1, "Label", "Роль пользователя");
             fields.AddAttribute(2, "Variant", Variant.Outlined);
             // For ties the select to Role so validation messages for Role show on it.
-            fields.AddAttribute(3, "For", (Expression<Func<DrarilorRoles>>)(() => Command.Role));
+            fields.AddAttribute(3, "For", (Expression<Func<UserRole>>)(() => Command.Role));
             fields.AddAttribute(4, "Value", Command.Role);
-            fields.AddAttribute(5, "ValueChanged", EventCallback.Factory.Create<DrarilorRoles>(this, value => Command.Role = value));
+            fields.AddAttribute(5, "ValueChanged", EventCallback.Factory.Create<UserRole>(this, value => Command.Role = value));
             fields.AddAttribute(6, "ChildContent", (RenderFragment)(items =>
             {
                 // One item per enum value, labelled with its description. A new role appears here
                 // without any change to this code.
-                foreach (DrarilorRoles role in Enum.GetValues(typeof(DrarilorRoles)))
+                foreach (UserRole role in Enum.GetValues(typeof(UserRole)))
                 {
-                    items.OpenComponent<MudSelectItem<DrarilorRoles>>(0);
+                    items.OpenComponent<MudSelectItem<UserRole>>(0);
                     items.AddAttribute(1, "Value", role);
                     items.AddAttribute(2, "ChildContent", (RenderFragment)(text => text.AddContent(0, role.GetDescription())));
                     items.CloseComponent();

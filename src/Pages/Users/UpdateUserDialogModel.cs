@@ -8,7 +8,7 @@ namespace BeldeBex.Client.Pages.Users;
 /// <summary>
 /// Edit dialog for users. IsNeedSetPassword is a flag its markup can read.
 /// </summary>
-public class UpdateUserDialogModel : UpdateDialogComponentBase<UserDto, UpdateForm, IUsersApi>
+public class UpdateUserDialogModel : UpdateDialogComponentBase<UserDto, UpdateCommand, IUsersApi>
 {
     protected bool IsNeedSetPassword { get; set; }
 }

@@ -11,7 +11,7 @@ namespace BeldeBex.Client.Pages.Users;
 /// that Add and Update open.
 /// </summary>
 public class UsersPageModel : PageWithCrudTableComponentBase
-    <UserDto, GetQuery, CreateCommand, UpdateForm, IUsersApi, AddUserDialog, UpdateUserDialog>
+    <UserDto, GetQuery, CreateCommand, UpdateCommand, IUsersApi, AddUserDialog, UpdateUserDialog>
 {
     protected Task SetUserPassword(UserDto context)
     {

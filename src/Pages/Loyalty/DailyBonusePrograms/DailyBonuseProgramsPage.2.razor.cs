@@ -5,8 +5,8 @@ using MudBlazor;
 using BeldeBex.Client.Models;
 using BeldeBex.Common.Dto;
 using BeldeBex.Common.Dto.Loyalty;
-using BeldeBex.Common.Enums;
 using BeldeBex.Common.Extensions;
+using BeldeBex.Common.Dto.Users;
 
 namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
 {
@@ -58,7 +58,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
             builder.AddComponentParameter(18, "SelectOnRowClick", false);
             // Rows for this table come from LoadDefaultBonuseItems. The Items list passed above is
             // not what fills it.
-            builder.AddComponentParameter(19, "ServerData", new Func<TableState, Task<TableData<DailyBonuseProgramDto>>>(async ts => await LoadDefaultBonuseItems(ts)));
+            builder.AddComponentParameter(19, "ServerData", new Func<TableState, CancellationToken, Task<TableData<DailyBonuseProgramDto>>>(async (ts, _) => await LoadDefaultBonuseItems(ts)));
             // AddToolBar takes numbers 21 to 28, so the next attribute starts at 29.
             builder.AddAttribute(20, "ToolBarContent", (RenderFragment)(toolBar => AddToolBar(toolBar, 21, AddDefaultBonuseProgram)));
             builder.AddAttribute(29, "HeaderContent", (RenderFragment)(header =>
@@ -104,7 +104,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
             builder.AddComponentParameter(112, "SelectOnRowClick", false);
             // With ServerData set, rows come from Load and not from the Items list. Paging and
             // sorting go through the TableState passed in.
-            builder.AddComponentParameter(113, "ServerData", new Func<TableState, Task<TableData<CarWashLoyaltyGroupsTable<DailyBonuseProgramDto>>>>(Load));
+            builder.AddComponentParameter(113, "ServerData", new Func<TableState, CancellationToken, Task<TableData<CarWashLoyaltyGroupsTable<DailyBonuseProgramDto>>>>((ts, _) => Load(ts)));
             // The toolbar is left empty on purpose: groups cannot be added from this page.
             builder.AddAttribute(114, "ToolBarContent", (RenderFragment)(toolBar => { }));
             builder.AddAttribute(115, "HeaderContent", (RenderFragment)(header =>
@@ -114,7 +114,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
                 header.CloseComponent();
                 // The ID column is added only for SuperAdmin or higher. The row template checks
                 // the same condition at line 131, so header and cells stay aligned.
-                if (CurrentUser.Role >= Role.SuperAdmin)
+                if (CurrentUser.Role >= UserRole.Admin)
                 {
                     header.OpenComponent<MudTh>(118);
                     header.AddAttribute(119, "ChildContent", (RenderFragment)(cell => cell.AddContent(120, "ID")));
@@ -149,7 +149,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
                     cell.CloseComponent();
                 }));
                 row.CloseComponent();
-                if (CurrentUser.Role >= Role.SuperAdmin)
+                if (CurrentUser.Role >= UserRole.Admin)
                 {
                     AddCell(row, 142, ((EntityDtoBase)context).Id);
                 }
@@ -211,7 +211,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
             builder.AddComponentParameter(171, "Bordered", true);
             builder.AddComponentParameter(172, "Dense", true);
             builder.AddComponentParameter(173, "SelectOnRowClick", false);
-            builder.AddComponentParameter(174, "ServerData", new Func<TableState, Task<TableData<DailyBonuseProgramDto>>>(async ts => await LoadItems(ts, group)));
+            builder.AddComponentParameter(174, "ServerData", new Func<TableState, CancellationToken, Task<TableData<DailyBonuseProgramDto>>>(async (ts, _) => await LoadItems(ts, group)));
             // The add action captures this group, so a new program is created in the group it was
             // opened from.
             builder.AddAttribute(175, "ToolBarContent", (RenderFragment)(toolBar => AddToolBar(toolBar, 176, async () => await AddBonuseProgram(group))));
@@ -264,7 +264,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
             {
                 // For roles below Manager the button group renders empty, so there is no way to
                 // add a program.
-                if (CurrentUser.Role >= Role.Manager)
+                if (CurrentUser.Role >= UserRole.Manager)
                 {
                     group.OpenComponent<MudButton>(sequence + 2);
                     group.AddComponentParameter(sequence + 3, "StartIcon", Icons.Material.Filled.Add);
@@ -305,7 +305,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
             {
                 // The cell itself is always emitted, even when the button is hidden. This keeps
                 // the column count equal to the header's.
-                if (CurrentUser.Role >= Role.Manager)
+                if (CurrentUser.Role >= UserRole.Manager)
                 {
                     cell.OpenComponent<MudIconButton>(sequence + 2);
                     cell.AddComponentParameter(sequence + 3, "Icon", Icons.Material.Filled.Edit);

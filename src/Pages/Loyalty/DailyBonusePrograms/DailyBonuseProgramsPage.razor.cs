@@ -3,7 +3,6 @@ using MudBlazor;
 using BeldeBex.Client.Extensions;
 using BeldeBex.Client.Interfaces;
 using BeldeBex.Client.Models;
-using BeldeBex.Client.Pages.Carwashes;
 using BeldeBex.Client.Services;
 using BeldeBex.Client.Services.Bl;
 using BeldeBex.Common.CQRS.DailyBonusePrograms;

@@ -1,5 +1,5 @@
 namespace BeldeBex.Client.Pages.Loyalty.DailyDiscountPrograms;
 
-public partial class AddDailyDiscountProgramDialogModel
+public partial class AddDailyDiscountProgramDialog
 {
 }

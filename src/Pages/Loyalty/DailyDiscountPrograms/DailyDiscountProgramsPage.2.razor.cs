@@ -3,6 +3,7 @@ using MudBlazor;
 using BeldeBex.Client.Models;
 using BeldeBex.Common.Dto.Loyalty;
 using BeldeBex.Common.Extensions;
+using BeldeBex.Common.Dto.Users;
 
 namespace BeldeBex.Client.Pages.Loyalty.DailyDiscountPrograms;
 
@@ -54,7 +55,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                 __builder3.AddComponentParameter(18, "SelectOnRowClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(false));
                 // Each paging or sorting change calls LoadDefaultDiscountItems again with the new
                 // TableState (page, page size, sort label).
-                __builder3.AddComponentParameter(19, "ServerData", (global::System.Func<global::MudBlazor.TableState, global::System.Threading.Tasks.Task<global::MudBlazor.TableData<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>)(async (global::MudBlazor.TableState ts) => { return await LoadDefaultDiscountItems(ts); }));
+                __builder3.AddComponentParameter(19, "ServerData", (global::System.Func<global::MudBlazor.TableState, global::System.Threading.CancellationToken, global::System.Threading.Tasks.Task<global::MudBlazor.TableData<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>)(async (global::MudBlazor.TableState ts, global::System.Threading.CancellationToken _) => { return await LoadDefaultDiscountItems(ts); }));
                 __builder3.AddAttribute(20, "ToolBarContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
                 {
                     __builder4.OpenComponent<global::MudBlazor.MudButtonGroup>(21);
@@ -63,7 +64,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                         // The role check compares the numeric values of the enum, so Manager and
                         // every role with a higher value see the add button. Reordering
                         // ProgramUserRole changes who can add programs.
-                        if ((int)CurrentUser.Role >= (int)ProgramUserRole.Manager)
+                        if ((int)CurrentUser.Role >= (int)UserRole.Manager)
                         {
                             __builder5.OpenComponent<global::MudBlazor.MudButton>(23);
                             __builder5.AddComponentParameter(24, "StartIcon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>"));
@@ -151,7 +152,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                     {
                         // Uses the same Manager-or-higher rule as the add button. Lower roles get
                         // an empty cell, so the column count stays the same for every user.
-                        if ((int)CurrentUser.Role >= (int)ProgramUserRole.Manager)
+                        if ((int)CurrentUser.Role >= (int)UserRole.Manager)
                         {
                             __builder5.OpenComponent<global::MudBlazor.MudIconButton>(58);
                             __builder5.AddComponentParameter(59, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 17.25V21h3.75L17.81 9.94l-3.75-3.75L3 17.25zM20.71 7.04c.39-.39.39-1.02 0-1.41l-2.34-2.34c-.39-.39-1.02-.39-1.41 0l-1.83 1.83 3.75 3.75 1.83-1.83z\"/>"));
@@ -234,7 +235,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                 __builder3.AddComponentParameter(88, "SelectOnRowClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(false));
                 // Load is passed as a method group and supplies one page of groups for each
                 // TableState.
-                __builder3.AddComponentParameter(89, "ServerData", (global::System.Func<global::MudBlazor.TableState, global::System.Threading.Tasks.Task<global::MudBlazor.TableData<global::BeldeBex.Client.Models.CarWashLoyaltyGroupsTable<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>>)(Load));
+                __builder3.AddComponentParameter(89, "ServerData", (global::System.Func<global::MudBlazor.TableState, global::System.Threading.CancellationToken, global::System.Threading.Tasks.Task<global::MudBlazor.TableData<global::BeldeBex.Client.Models.CarWashLoyaltyGroupsTable<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>>)((ts, _) => Load(ts)));
                 // The toolbar is empty, so groups cannot be added from this page.
                 __builder3.AddAttribute(90, "ToolBarContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
                 {
@@ -250,7 +251,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                     // The ID header is shown only to Administrator and higher. The matching cell
                     // in the row template uses the same check; if the two checks differ, the
                     // headers and cells go out of line.
-                    if ((int)CurrentUser.Role >= (int)ProgramUserRole.Administrator)
+                    if ((int)CurrentUser.Role >= (int)UserRole.Admin)
                     {
                         __builder4.OpenComponent<global::MudBlazor.MudTh>(94);
                         __builder4.AddAttribute(95, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder5) =>
@@ -318,7 +319,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                     ));
                     __builder4.CloseComponent();
                     // Administrator-only ID cell; it pairs with the ID header check above.
-                    if ((int)CurrentUser.Role >= (int)ProgramUserRole.Administrator)
+                    if ((int)CurrentUser.Role >= (int)UserRole.Admin)
                     {
                         __builder4.OpenComponent<global::MudBlazor.MudTd>(118);
                         __builder4.AddAttribute(119, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder5) =>
@@ -392,7 +393,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                         __builder8.AddComponentParameter(149, "SelectOnRowClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(false));
                                         // LoadItems receives the group wrapper, so each nested
                                         // table loads only that group's programs.
-                                        __builder8.AddComponentParameter(150, "ServerData", (global::System.Func<global::MudBlazor.TableState, global::System.Threading.Tasks.Task<global::MudBlazor.TableData<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>)(async (global::MudBlazor.TableState ts) => { return await LoadItems(ts, context); }));
+                                        __builder8.AddComponentParameter(150, "ServerData", (global::System.Func<global::MudBlazor.TableState, global::System.Threading.CancellationToken, global::System.Threading.Tasks.Task<global::MudBlazor.TableData<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>)(async (global::MudBlazor.TableState ts, global::System.Threading.CancellationToken _) => { return await LoadItems(ts, context); }));
                                         __builder8.AddAttribute(151, "ToolBarContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) =>
                                         {
                                             __builder9.OpenComponent<global::MudBlazor.MudButtonGroup>(152);
@@ -400,7 +401,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                             {
                                                 // Manager-or-higher rule again, this time for adding
                                                 // a program to this group.
-                                                if ((int)CurrentUser.Role >= (int)ProgramUserRole.Manager)
+                                                if ((int)CurrentUser.Role >= (int)UserRole.Manager)
                                                 {
                                                     __builder10.OpenComponent<global::MudBlazor.MudButton>(154);
                                                     __builder10.AddComponentParameter(155, "StartIcon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>"));
@@ -506,7 +507,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                             __builder9.OpenComponent<global::MudBlazor.MudTd>(195);
                                             __builder9.AddAttribute(196, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder10) =>
                                             {
-                                                if ((int)CurrentUser.Role >= (int)ProgramUserRole.Manager)
+                                                if ((int)CurrentUser.Role >= (int)UserRole.Manager)
                                                 {
                                                     __builder10.OpenComponent<global::MudBlazor.MudIconButton>(197);
                                                     __builder10.AddComponentParameter(198, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 17.25V21h3.75L17.81 9.94l-3.75-3.75L3 17.25zM20.71 7.04c.39-.39.39-1.02 0-1.41l-2.34-2.34c-.39-.39-1.02-.39-1.41 0l-1.83 1.83 3.75 3.75 1.83-1.83z\"/>"));

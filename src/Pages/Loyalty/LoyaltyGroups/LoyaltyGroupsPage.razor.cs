@@ -4,16 +4,13 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
-using BeldeBex.Client.Auth.Pages;
 using BeldeBex.Client.Dialogs;
 using BeldeBex.Client.Services;
 using BeldeBex.Client.Services.Bl;
-using BeldeBex.Client.Services.Pager;
-using BeldeBex.Common.CQRS.Loyalty.LoyaltyGroups;
 using BeldeBex.Common.Dto;
 using BeldeBex.Common.Dto.Loyalty;
-using BeldeBex.Common.Enums;
 using BeldeBex.Common.Extensions;
+using BeldeBex.Common.Dto.Users;
 
 namespace BeldeBex.Client.Pages.Loyalty.LoyaltyGroups;
 
@@ -59,7 +56,7 @@ public class LoyaltyGroupsPage : LoyaltyGroupsPageModel
         builder.AddAttribute(17, "SelectOnRowClick", false);
         // Load receives the current page, page size and sort label; it returns the rows together
         // with the total count that the pager shows.
-        builder.AddAttribute(18, "ServerData", new Func<TableState, Task<TableData<LoyaltyGroupDto>>>(Load));
+        builder.AddAttribute(18, "ServerData", new Func<TableState, CancellationToken, Task<TableData<LoyaltyGroupDto>>>((ts, _) => Load(ts)));
         builder.AddAttribute(19, "ToolBarContent", (RenderFragment)(_ => { }));
         builder.AddAttribute(20, "HeaderContent", (RenderFragment)BuildHeader);
         // Sequence numbers 41–65 are set aside for the row template, so header numbers stay below
@@ -84,7 +81,7 @@ public class LoyaltyGroupsPage : LoyaltyGroupsPageModel
     /// </summary>
     private void BuildHeader(RenderTreeBuilder header)
     {
-        if (CurrentUser.Role >= UserRole.SuperAdmin)
+        if (CurrentUser.Role >= UserRole.Admin)
         {
             header.OpenComponent<MudTh>(21);
             header.AddAttribute(22, "ChildContent", (RenderFragment)(cell => cell.AddContent(23, "ID")));
@@ -123,7 +120,7 @@ public class LoyaltyGroupsPage : LoyaltyGroupsPageModel
     /// </summary>
     private void BuildRow(RenderTreeBuilder row, LoyaltyGroupDto item)
     {
-        if (CurrentUser.Role >= UserRole.SuperAdmin)
+        if (CurrentUser.Role >= UserRole.Admin)
         {
             row.OpenComponent<MudTd>(42);
             row.AddAttribute(43, "ChildContent", (RenderFragment)(cell => cell.AddContent(44, item.Id)));

@@ -5,7 +5,6 @@ using BeldeBex.Common.CQRS.CarWashes;
 using BeldeBex.Common.Dto;
 using BeldeBex.Common.Dto.Users;
 using System.ComponentModel.DataAnnotations;
-using BeldeBex.Common.CQRS.Companies;
 
 namespace BeldeBex.Client.Pages.Organization.CarWashes;
 
@@ -54,7 +53,7 @@ public class AddCarWashDialogModel : AddDialogComponentBase<CarWashDto, CreateCo
         TimeZones = TimeZoneInfo.GetSystemTimeZones().ToList();
         // All companies are loaded once here. Later searches filter this list locally instead of
         // calling the server.
-        _companies = (await CompaniesApi.Get(new GetQuery())).Items;
+        _companies = (await CompaniesApi.Get(new Common.CQRS.Companies.GetQuery())).Items;
     }
 
     /// <summary>

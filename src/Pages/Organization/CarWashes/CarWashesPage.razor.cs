@@ -3,9 +3,7 @@ using MudBlazor;
 using BeldeBex.Client.Pages._Base;
 using BeldeBex.Client.Services.Bl;
 using BeldeBex.Common.CQRS.CarWashes;
-using BeldeBex.Common.CQRS.Posts;
 using BeldeBex.Common.Dto;
-using BeldeBex.Common.Dto.IotHub;
 using BeldeBex.Common.Extensions;
 using BeldeBex.Client.Extensions;
 

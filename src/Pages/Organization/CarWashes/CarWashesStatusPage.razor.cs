@@ -7,7 +7,6 @@ using BeldeBex.Common.CQRS.CarWashes;
 using BeldeBex.Common.CQRS.Posts;
 using BeldeBex.Common.Dto;
 using BeldeBex.Common.Dto.Authorization;
-using BeldeBex.Common.Dto.IotHub;
 using BeldeBex.Common.Extensions;
 using BeldeBex.Common.Query;
 using System.Net.Http.Json;
@@ -41,7 +40,7 @@ public class CarWashesStatusPageModel : ComponentBase
         PageableCollection<CarWashPostsTable>.Empty;
 
     protected MudTable<CarWashPostsTable> CarWashesTable = new();
-    protected readonly GetQuery CarWashesQuery = new();
+    protected readonly BeldeBex.Common.CQRS.CarWashes.GetQuery CarWashesQuery = new();
     private readonly PeriodicTimer _refreshPostsTimer = new (TimeSpan.FromSeconds(30));
     private readonly CancellationTokenSource _cts = new();
     

@@ -37,7 +37,7 @@ namespace BeldeBex.Client.Pages.Organization.CarWashes
                         {
                             content.OpenComponent<MudAutocomplete<CompanyDto>>(12);
                             content.AddComponentParameter(13, "Label", "Компания");
-                            content.AddComponentParameter(14, "SearchFunc", new Func<string, Task<IEnumerable<CompanyDto>>>(SearchCompanyOwners));
+                            content.AddComponentParameter(14, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CompanyDto>>>((value, _) => SearchCompanyOwners(value)));
                             content.AddComponentParameter(15, "Variant", Variant.Outlined);
                             // Shows name and address so companies sharing a name can be told apart
                             // in the list.

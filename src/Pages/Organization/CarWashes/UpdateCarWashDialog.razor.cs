@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using BeldeBex.Client.Pages._Base;
 using BeldeBex.Client.Services.Bl;
 using BeldeBex.Common.CQRS.CarWashes;
-using BeldeBex.Common.CQRS.Companies;
 using BeldeBex.Common.Dto;
 using System.ComponentModel.DataAnnotations;
 
@@ -49,7 +48,7 @@ public class UpdateCarWashDialogModel : UpdateDialogComponentBase<CarWashDto, Up
         // No time zone is preselected here, so Command.UtcOffset keeps its loaded value until the
         // user picks one.
         TimeZones = TimeZoneInfo.GetSystemTimeZones().ToList();
-        var result = await CompaniesApi.Get(new GetQuery());
+        var result = await CompaniesApi.Get(new Common.CQRS.Companies.GetQuery());
         _owners = result.Items;
         // Preselects the owner matching the command's CompanyId. If none matches, the setter
         // clears CompanyId to null.

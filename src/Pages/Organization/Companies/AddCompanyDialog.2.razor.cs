@@ -4,12 +4,7 @@ using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
-using BeldeBex.Client.Kernel;
-using BeldeBex.Client.Kernel.Base;
-using BeldeBex.Client.Models.Dialogs;
 using BeldeBex.Common.Dto.Users;
-using BeldeBex.Common.Models.Requests.Companies;
-using BeldeBex.Common.Models.Responses.Companies;
 
 namespace BeldeBex.Client.Pages.Organization.Companies;
 
@@ -63,7 +58,7 @@ public partial class AddCompanyDialog : AddCompanyDialogModel
         builder.OpenComponent<MudAutocomplete<CompanyOwnerDto>>(0);
         builder.AddComponentParameter(1, "Label", "Владелец");
         builder.AddComponentParameter(2, "SearchFunc",
-            new Func<string, Task<IEnumerable<CompanyOwnerDto>>>(SearchCompanyOwners));
+            new Func<string, CancellationToken, Task<IEnumerable<CompanyOwnerDto>>>((value, _) => SearchCompanyOwners(value)));
         builder.AddComponentParameter(3, "Variant", Variant.Outlined);
         builder.AddComponentParameter(4, "ToStringFunc",
             new Func<CompanyOwnerDto, string>(e => e.Name + " (" + e.Address + ")"));
@@ -114,19 +109,5 @@ public partial class AddCompanyDialog : AddCompanyDialogModel
         builder.AddComponentParameter(5, "Color", Color.Error);
         builder.AddAttribute(6, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddMarkupContent(0, "Добавить")));
         builder.CloseComponent();
-    }
-}
-
-public class AddCompanyDialogModel : CustomDialogBase<AddCompanyCommand, AddCompanyDialogResult>
-{
-    /// <summary>
-    /// Returns the response's Data as is; any failure reported in the response is not examined
-    /// here.
-    /// </summary>
-    public async Task<IEnumerable<CompanyOwnerDto>> SearchCompanyOwners(string value)
-    {
-        var result = await ApiService.Companies.GetCompanyOwners(value);
-
-        return result.Data;
     }
 }

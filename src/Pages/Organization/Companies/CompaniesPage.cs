@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
-using BeldeBex.Client.Shared;
 using BeldeBex.Common.Dto;
 using BeldeBex.Common.Extensions;
 
@@ -53,7 +52,7 @@ public class CompaniesPage : CompaniesPageModel
         // Clicking a row does not select it, so clicks on the icon buttons inside a row do not
         // also select that row.
         builder.AddComponentParameter(17, "SelectOnRowClick", false);
-        builder.AddComponentParameter(18, "ServerData", new Func<TableState, Task<TableData<CompanyDto>>>(Load));
+        builder.AddComponentParameter(18, "ServerData", new Func<TableState, CancellationToken, Task<TableData<CompanyDto>>>((ts, _) => Load(ts)));
         // An empty toolbar; no search box is shown above the table.
         builder.AddAttribute(19, "ToolBarContent", (RenderFragment)(toolbar => { }));
         builder.AddAttribute(20, "HeaderContent", (RenderFragment)(header =>

@@ -45,7 +45,7 @@ public class UpdateCompanyDialog : UpdateCompanyDialogModel
                         __builder5.AddComponentParameter(13, "Label", "Владелец");
                         // The autocomplete calls SearchCompanyOwners with the typed text and lists
                         // whatever it returns.
-                        __builder5.AddComponentParameter(14, "SearchFunc", new global::System.Func<global::System.String, global::System.Threading.Tasks.Task<global::System.Collections.Generic.IEnumerable<BeldeBex.Common.Dto.Users.CompanyOwnerDto>>>(this.SearchCompanyOwners));
+                        __builder5.AddComponentParameter(14, "SearchFunc", new global::System.Func<global::System.String, global::System.Threading.CancellationToken, global::System.Threading.Tasks.Task<global::System.Collections.Generic.IEnumerable<BeldeBex.Common.Dto.Users.CompanyOwnerDto>>>((value, _) => this.SearchCompanyOwners(value)));
                         __builder5.AddComponentParameter(15, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>(global::MudBlazor.Variant.Outlined));
                         // Shows an owner as "Name (Address)". For example, Name "Alpha" and
                         // Address "Main 1" display as "Alpha (Main 1)". A null field shows as an

@@ -5,14 +5,11 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Logging;
 using MudBlazor;
 using BeldeBex.Client.Models;
-using BeldeBex.Client.Pages.Organization.CustomerSessions.Components;
-using BeldeBex.Common.AuthorizationConsts;
 using BeldeBex.Common.Dto.Sessions;
-using BeldeBex.Common.Enums;
-using BeldeBex.Common.Exceptions;
 using BeldeBex.Common.Extensions;
 using static BeldeBex.Client.Utils;
 using static System.Net.Mime.MediaTypeNames;
+using BeldeBex.Common.Dto.Users;
 
 namespace BeldeBex.Client.Pages.Organization.CustomerSessions
 {
@@ -38,7 +35,7 @@ namespace BeldeBex.Client.Pages.Organization.CustomerSessions
         /// comparison relies on the enum's numeric order. Reordering UserRole values changes who
         /// sees IDs.
         /// </summary>
-        private bool IsIdVisible => CurrentUser.Role >= UserRole.SystemAdministrator;
+        private bool IsIdVisible => CurrentUser.Role >= UserRole.Admin;
 
         /// <summary>
         /// The tree is built by hand, so each sequence number must stay constant for a given call
@@ -59,7 +56,7 @@ namespace BeldeBex.Client.Pages.Organization.CustomerSessions
             builder.AddComponentParameter(5, "Bordered", true);
             builder.AddComponentParameter(6, "Dense", true);
             builder.AddComponentParameter(7, "SelectOnRowClick", false);
-            builder.AddComponentParameter(8, "ServerData", new Func<TableState, Task<TableData<SessionTable>>>(Load));
+            builder.AddComponentParameter(8, "ServerData", new Func<TableState, CancellationToken, Task<TableData<SessionTable>>>((ts, _) => Load(ts)));
             // An empty toolbar fragment still makes the table render a toolbar area.
             builder.AddAttribute(9, "ToolBarContent", (RenderFragment)(toolbar => { }));
             builder.AddAttribute(10, "HeaderContent", (RenderFragment)BuildSessionsHeader);
@@ -201,7 +198,7 @@ namespace BeldeBex.Client.Pages.Organization.CustomerSessions
             builder.AddComponentParameter(5, "SelectOnRowClick", false);
             // The nested table's loader closes over this session, so every expanded row fetches
             // its own refills.
-            builder.AddComponentParameter(6, "ServerData", new Func<TableState, Task<TableData<BalanceRefillDto>>>(ts => LoadBalanceRefillsItems(ts, session)));
+            builder.AddComponentParameter(6, "ServerData", new Func<TableState, CancellationToken, Task<TableData<BalanceRefillDto>>>((ts, _) => LoadBalanceRefillsItems(ts, session)));
             builder.AddAttribute(7, "HeaderContent", (RenderFragment)(header =>
             {
                 if (IsIdVisible)
@@ -232,7 +229,7 @@ namespace BeldeBex.Client.Pages.Organization.CustomerSessions
             builder.AddComponentParameter(3, "Bordered", true);
             builder.AddComponentParameter(4, "Dense", true);
             builder.AddComponentParameter(5, "SelectOnRowClick", false);
-            builder.AddComponentParameter(6, "ServerData", new Func<TableState, Task<TableData<PurchaseDto>>>(ts => LoadPurchasesItems(ts, session)));
+            builder.AddComponentParameter(6, "ServerData", new Func<TableState, CancellationToken, Task<TableData<PurchaseDto>>>((ts, _) => LoadPurchasesItems(ts, session)));
             builder.AddAttribute(7, "HeaderContent", (RenderFragment)(header =>
             {
                 if (IsIdVisible)

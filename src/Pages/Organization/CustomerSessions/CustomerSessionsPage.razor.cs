@@ -8,7 +8,6 @@ using BeldeBex.Client.Services.Bl;
 using BeldeBex.Common.CQRS.CustomerSessions;
 using RefillsGetQuery = BeldeBex.Common.CQRS.CustomerSessions.Refills.GetQuery;
 using PurchasesGetQuery = BeldeBex.Common.CQRS.CustomerSessions.Purchases.GetQuery;
-using BeldeBex.Common.Dto.Customers;
 using BeldeBex.Common.Dto.Sessions;
 using BeldeBex.Common.Extensions;
 

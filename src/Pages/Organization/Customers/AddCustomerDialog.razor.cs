@@ -5,7 +5,6 @@ using BeldeBex.Common.CQRS.Customers;
 using BeldeBex.Common.Dto;
 using BeldeBex.Common.Dto.Authorization;
 using BeldeBex.Common.Dto.Users;
-using BeldeBex.Common.Helpers;
 using CompaniesGetQuery = BeldeBex.Common.CQRS.Companies.GetQuery;
 using UsersGetQuery = BeldeBex.Common.CQRS.Users.GetQuery;
 

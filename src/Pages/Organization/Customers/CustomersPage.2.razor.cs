@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using BeldeBex.Client.Extensions;
-using BeldeBex.Client.Pages.Organization.Quotes;
 using BeldeBex.Common.CQRS.Customers;
 using BeldeBex.Common.CQRS.Users;
 using BeldeBex.Common.Dto;
@@ -44,7 +43,7 @@ public class CustomersPage : CustomersPageModel
         builder.AddComponentParameter(6, "Bordered", true);
         builder.AddComponentParameter(7, "Dense", true);
         builder.AddComponentParameter(8, "SelectOnRowClick", false);
-        builder.AddComponentParameter(9, "ServerData", new Func<TableState, Task<TableData<CustomerDto>>>(Load));
+        builder.AddComponentParameter(9, "ServerData", new Func<TableState, CancellationToken, Task<TableData<CustomerDto>>>((ts, _) => Load(ts)));
         // An empty toolbar fragment still makes the table render its toolbar area.
         builder.AddAttribute(10, "ToolBarContent", (RenderFragment)(_ => { }));
         builder.AddAttribute(11, "HeaderContent", (RenderFragment)BuildHeader);

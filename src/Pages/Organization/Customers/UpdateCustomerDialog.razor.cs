@@ -6,8 +6,6 @@ using BeldeBex.Common.CQRS.Customers;
 using BeldeBex.Common.Dto;
 using BeldeBex.Common.Dto.Authorization;
 using BeldeBex.Common.Dto.Users;
-using BeldeBex.Common.Helpers;
-using BeldeBex.Common.Types.Users;
 using CompaniesGetQuery = BeldeBex.Common.CQRS.Companies.GetQuery;
 using UsersGetQuery = BeldeBex.Common.CQRS.Users.GetQuery;
 
@@ -54,7 +52,7 @@ public class UpdateCustomerDialogModel : UpdateDialogComponentBase<CustomerDto, 
     {
         // The value is a role, not a company id; any role ranked below Role.Super sets IsNotAdmin.
         var companyId = (await AuthService.GetCurrentUser()).Role;
-        IsNotAdmin = companyId < Role.Super;
+        IsNotAdmin = companyId < UserRole.Admin;
         var companies = await CompaniesApi.Get(new CompaniesGetQuery());
         _companies = companies.Items;
         var users = await UsersApi.Get(new UsersGetQuery());

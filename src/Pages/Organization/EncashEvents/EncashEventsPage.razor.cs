@@ -40,8 +40,8 @@ namespace BeldeBex.Client.Pages.Organization.EncashEvents
             // any other label, RaisedAtSortDirection keeps its previous value.
             if (ts.SortLabel == "RaisedAtSortDirection")
             {
-                // Any direction other than Ascending, including None, is sent as Desc.
-                Query.RaisedAtSortDirection = ts.SortDirection == SortDirection.Ascending ? CommonSortDirection.Asc : CommonSortDirection.Desc;
+                // Any direction other than Ascending, including None, is sent as Descending.
+                Query.RaisedAtSortDirection = ts.SortDirection == SortDirection.Ascending ? CommonSortDirection.Ascending : CommonSortDirection.Descending;
             }
 
             Results = await Api.Get(Query);
@@ -78,7 +78,7 @@ namespace BeldeBex.Client.Pages.Organization.EncashEvents
             builder.AddAttribute(7, "Dense", true);
             builder.AddAttribute(8, "SelectOnRowClick", false);
             // With ServerData set, the table gets its rows from Load on every page or sort change.
-            builder.AddAttribute(9, "ServerData", new Func<TableState, Task<TableData<EncashEventDto>>>(Load));
+            builder.AddAttribute(9, "ServerData", new Func<TableState, CancellationToken, Task<TableData<EncashEventDto>>>((ts, _) => Load(ts)));
             builder.AddAttribute(10, "ToolBarContent", (RenderFragment)(toolbar => { }));
             builder.AddAttribute(11, "HeaderContent", (RenderFragment)BuildHeader);
             builder.AddAttribute(38, "RowTemplate", (RenderFragment<EncashEventDto>)(context => row => BuildRow(row, context)));

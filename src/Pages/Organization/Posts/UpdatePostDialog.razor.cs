@@ -6,7 +6,6 @@ using MudBlazor;
 using BeldeBex.Client.Services.Bl;
 using BeldeBex.Common.CQRS.Posts;
 using BeldeBex.Common.Dto;
-using BeldeBex.Common.Dto.Customers;
 using System.ComponentModel.DataAnnotations;
 using System.Linq.Expressions;
 namespace BeldeBex.Client.Pages.Organization.Posts
