@@ -1,0 +1,62 @@
+using Bunit;
+using Blazored.LocalStorage;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
+using BeldeBex.Client.Interfaces;
+using BeldeBex.Client.Layout;
+
+namespace BeldeBex.Client.Tests;
+
+/// <summary>
+/// Renders the client's pages with the services Program.cs registers and its HttpClient pointed at the
+/// stand-in API server running in-process with a fresh store.
+/// </summary>
+public abstract class AppTest : BunitContext, IAsyncLifetime
+{
+    protected readonly WebApplicationFactory<Program> Server = new();
+    protected readonly MemoryLocalStorage Storage = new();
+
+    protected AppTest()
+    {
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        Services.AddSingleton(Server.CreateClient());
+        Services.AddClientServices();
+        Services.AddSingleton<ILocalStorageService>(Storage);
+    }
+
+    protected NavigationManager Navigation => Services.GetRequiredService<NavigationManager>();
+
+    protected IEnumerable<string> Toasts => Services.GetRequiredService<ISnackbar>().ShownSnackbars.Select(s => s.Message);
+
+    protected Task SignIn() => Services.GetRequiredService<IAuthService>().SignIn("admin", "admin123");
+
+    /// <summary>
+    /// The page at that address inside the app's layout, which holds the dialog and toast providers.
+    /// </summary>
+    protected IRenderedComponent<MainLayout> RenderPage<TPage>(string address) where TPage : IComponent
+    {
+        Navigation.NavigateTo(address);
+        return Render<MainLayout>(p => p.Add(l => l.Body, b =>
+        {
+            b.OpenComponent<TPage>(0);
+            b.CloseComponent();
+        }));
+    }
+
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    /// <summary>
+    /// MudBlazor's services can only be disposed asynchronously, so xunit's synchronous Dispose is left empty.
+    /// </summary>
+    async Task IAsyncLifetime.DisposeAsync()
+    {
+        await DisposeAsync();
+        await Server.DisposeAsync();
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+    }
+}
