@@ -56,6 +56,15 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
         await Server.DisposeAsync();
     }
 
+    protected static IReadOnlyList<string> Rows(IRenderedComponent<MainLayout> page)
+        => page.FindAll("tbody tr").Select(r => System.Text.RegularExpressions.Regex.Replace(r.TextContent, @"\s+", " ")).ToList();
+
+    /// <summary>
+    /// Clicks the button that shows this text, wherever it is on the page or in an open dialog.
+    /// </summary>
+    protected static void Click(IRenderedComponent<MainLayout> page, string text)
+        => page.WaitForAssertion(() => page.FindAll("button").Last(b => b.TextContent.Trim() == text).Click());
+
     protected override void Dispose(bool disposing)
     {
     }
