@@ -20,6 +20,7 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
 
     protected AppTest()
     {
+        DefaultWaitTimeout = TimeSpan.FromSeconds(5);
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddSingleton(Server.CreateClient());
         Services.AddClientServices();
@@ -57,13 +58,25 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
     }
 
     protected static IReadOnlyList<string> Rows(IRenderedComponent<MainLayout> page)
-        => page.FindAll("tbody tr").Select(r => System.Text.RegularExpressions.Regex.Replace(r.TextContent, @"\s+", " ")).ToList();
+        => page.FindAll("tbody tr.mud-table-row").Select(Text).ToList();
+
+    /// <summary>
+    /// An element's text with its runs of white space made one space.
+    /// </summary>
+    protected static string Text(AngleSharp.Dom.IElement element)
+        => System.Text.RegularExpressions.Regex.Replace(element.TextContent, @"\s+", " ");
 
     /// <summary>
     /// Clicks the button that shows this text, wherever it is on the page or in an open dialog.
     /// </summary>
     protected static void Click(IRenderedComponent<MainLayout> page, string text)
         => page.WaitForAssertion(() => page.FindAll("button").Last(b => b.TextContent.Trim() == text).Click());
+
+    /// <summary>
+    /// Clicks a button of the first row, once the table has stopped re-rendering it.
+    /// </summary>
+    protected static void ClickRow(IRenderedComponent<MainLayout> page, int button)
+        => page.WaitForAssertion(() => page.FindAll("tbody tr")[0].QuerySelectorAll("button")[button].Click());
 
     protected override void Dispose(bool disposing)
     {

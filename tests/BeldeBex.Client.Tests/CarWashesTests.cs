@@ -70,7 +70,7 @@ public class CarWashesTests : AppTest
     public async Task EditDialogKeepsTheCompanyAndSaves()
     {
         var page = await OpenPage();
-        page.Find("tbody tr button").Click();
+        ClickRow(page, 0);
         page.WaitForAssertion(() => Assert.Equal("Чистый берег", CompanyPicker(page).Instance.Value?.CompanyName));
 
         page.FindAll(".mud-dialog input")[2].Change("Мойка на Баумана 2");
@@ -84,7 +84,7 @@ public class CarWashesTests : AppTest
     public async Task DeleteRemovesTheCarWashAfterYes()
     {
         var page = await OpenPage();
-        page.FindAll("tbody tr button")[1].Click();
+        ClickRow(page, 1);
         Click(page, "Да");
 
         page.WaitForAssertion(() => Assert.Empty(Rows(page)));
@@ -108,7 +108,7 @@ public class CarWashesTests : AppTest
 
         page.Find(".mud-dialog form").Submit();
 
-        Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent);
+        page.WaitForAssertion(() => Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent));
         Assert.Single(await Stored());
     }
 }

@@ -77,7 +77,7 @@ public class CompaniesTests : AppTest
     public async Task EditDialogOpensWithTheRowAndItsOwnerAndSaves()
     {
         var page = await OpenPage();
-        page.Find("tbody tr button").Click();
+        ClickRow(page, 0);
 
         page.WaitForAssertion(() => Assert.Equal("ИП Петров", OwnerPicker(page).Instance.Value?.Name));
         Assert.Equal("Чистый берег", page.FindAll(".mud-dialog input")[1].GetAttribute("value"));
@@ -91,12 +91,12 @@ public class CompaniesTests : AppTest
     public async Task DeleteAsksAndOnlyYesRemovesTheRow()
     {
         var page = await OpenPage();
-        page.FindAll("tbody tr button")[1].Click();
+        ClickRow(page, 1);
         Click(page, "Отмена");
         page.WaitForAssertion(() => Assert.Empty(page.FindAll(".mud-dialog")));
         Assert.Single(Rows(page));
 
-        page.FindAll("tbody tr button")[1].Click();
+        ClickRow(page, 1);
         Click(page, "Да");
 
         page.WaitForAssertion(() => Assert.Empty(Rows(page)));
@@ -119,7 +119,7 @@ public class CompaniesTests : AppTest
 
         page.Find(".mud-dialog form").Submit();
 
-        Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent);
+        page.WaitForAssertion(() => Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent));
         Assert.Equal(1, (await Services.GetRequiredService<ICompaniesApi>().Get(new Companies.GetQuery())).TotalCount);
     }
 }

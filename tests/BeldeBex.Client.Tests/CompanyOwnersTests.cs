@@ -47,7 +47,7 @@ public class CompanyOwnersTests : AppTest
     public async Task EditDialogSavesTheNameAndTheNotificationsSwitch()
     {
         var page = await OpenPage();
-        page.Find("tbody tr button").Click();
+        ClickRow(page, 0);
         page.WaitForAssertion(() => Assert.Equal("ИП Петров", page.Find(".mud-dialog input").GetAttribute("value")));
 
         page.Find(".mud-dialog input").Change("ИП Петров И.И.");
@@ -64,7 +64,7 @@ public class CompanyOwnersTests : AppTest
     public async Task DeleteRemovesTheOwnerAfterYes()
     {
         var page = await OpenPage();
-        page.FindAll("tbody tr button")[1].Click();
+        ClickRow(page, 1);
         Click(page, "Да");
 
         page.WaitForAssertion(() => Assert.Empty(Rows(page)));
@@ -78,7 +78,7 @@ public class CompanyOwnersTests : AppTest
 
         page.Find(".mud-dialog form").Submit();
 
-        Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent);
+        page.WaitForAssertion(() => Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent));
         Assert.Contains("Выберите пользователя", page.Find(".mud-dialog").TextContent);
         Assert.Single(Rows(page));
     }

@@ -18,6 +18,9 @@ public class PostsTests : AppTest
         await SignIn();
         var page = RenderPage<PostsPage>($"/PostsPage?CarWashId={CarWashId}");
         page.WaitForAssertion(() => Assert.Equal(2, Rows(page).Count));
+        // The page's car wash, which its dialogs are given, is loaded after the first rows.
+        var carWash = typeof(PostsPageModel).GetProperty("CarWash", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!;
+        page.WaitForAssertion(() => Assert.NotNull(carWash.GetValue(page.FindComponent<PostsPage>().Instance)));
         return page;
     }
 
@@ -65,7 +68,7 @@ public class PostsTests : AppTest
     public async Task EditKeepsTheCarWashAndSaves()
     {
         var page = await OpenPage();
-        page.Find("tbody tr button").Click();
+        ClickRow(page, 0);
         page.WaitForAssertion(() => Assert.Equal("Пост 2", page.Find(".mud-dialog input").GetAttribute("value")));
 
         page.Find(".mud-dialog input").Change("Пост 2Б");
@@ -79,7 +82,7 @@ public class PostsTests : AppTest
     public async Task DeleteRemovesThePostAfterYes()
     {
         var page = await OpenPage();
-        page.FindAll("tbody tr button")[1].Click();
+        ClickRow(page, 1);
         Click(page, "Да");
 
         page.WaitForAssertion(() => Assert.Single(Rows(page)));
@@ -93,7 +96,7 @@ public class PostsTests : AppTest
 
         page.Find(".mud-dialog form").Submit();
 
-        Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent);
+        page.WaitForAssertion(() => Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent));
         Assert.Equal(2, (await Stored()).Count);
     }
 }
