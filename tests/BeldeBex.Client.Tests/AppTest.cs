@@ -1,3 +1,4 @@
+using AngleSharp.Dom;
 using Bunit;
 using Blazored.LocalStorage;
 using Microsoft.AspNetCore.Components;
@@ -61,10 +62,11 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
         => page.FindAll("tbody tr.mud-table-row").Select(Text).ToList();
 
     /// <summary>
-    /// An element's text with its runs of white space made one space.
+    /// An element's texts, one space between them and in place of each run of white space.
     /// </summary>
-    protected static string Text(AngleSharp.Dom.IElement element)
-        => System.Text.RegularExpressions.Regex.Replace(element.TextContent, @"\s+", " ");
+    protected static string Text(IElement element)
+        => System.Text.RegularExpressions.Regex.Replace(
+            string.Join(" ", element.Descendants<IText>().Select(t => t.Data)), @"\s+", " ").Trim();
 
     /// <summary>
     /// Clicks the button that shows this text, wherever it is on the page or in an open dialog.

@@ -35,7 +35,7 @@ public class CarWashesTests : AppTest
     {
         var page = await OpenPage();
 
-        Assert.StartsWith("Мойка на Баумана Чистый берег Татарстан Казань ул. Баумана, 12 01.11.2026", Rows(page).Single().Trim());
+        Assert.StartsWith("Мойка на Баумана Чистый берег Татарстан Казань ул. Баумана, 12 01.11.2026", Rows(page).Single());
     }
 
     [Fact]
@@ -50,7 +50,7 @@ public class CarWashesTests : AppTest
         page.FindAll(".mud-dialog input")[5].Change("Пушкина, 7");
         page.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.StartsWith("Мойка на Пушкина Чистый берег Пушкина, 7", Rows(page)[0].Trim()));
+        page.WaitForAssertion(() => Assert.StartsWith("Мойка на Пушкина Чистый берег Пушкина, 7", Rows(page)[0]));
         var added = (await Stored()).Single(w => w.Name == "Мойка на Пушкина");
         Assert.Equal(TimeZoneInfo.Local.BaseUtcOffset, added.UtcOffset);
         Assert.Equal(Guid.Parse("30000000-0000-0000-0000-000000000001"), added.CompanyId);
@@ -76,7 +76,7 @@ public class CarWashesTests : AppTest
         page.FindAll(".mud-dialog input")[2].Change("Мойка на Баумана 2");
         page.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.StartsWith("Мойка на Баумана 2 Чистый берег", Rows(page)[0].Trim()));
+        page.WaitForAssertion(() => Assert.StartsWith("Мойка на Баумана 2 Чистый берег", Rows(page)[0]));
         Assert.Equal(TimeSpan.FromHours(3), (await Stored()).Single().UtcOffset);
     }
 

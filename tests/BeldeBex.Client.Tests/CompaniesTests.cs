@@ -58,7 +58,7 @@ public class CompaniesTests : AppTest
         page.FindAll(".mud-dialog input")[4].Change("Пушкина, 5");
         page.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.Contains(Rows(page), r => r.Contains("ИП ПетровМой Дом") && r.Contains("Пушкина, 5")));
+        page.WaitForAssertion(() => Assert.Contains(Rows(page), r => r.Contains("ИП Петров Мой Дом") && r.Contains("Пушкина, 5")));
         Assert.Empty(page.FindAll(".mud-dialog"));
     }
 
@@ -84,7 +84,7 @@ public class CompaniesTests : AppTest
         page.FindAll(".mud-dialog input")[1].Change("Чистый берег 2");
         page.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.Contains("ИП ПетровЧистый берег 2", Rows(page)[0]));
+        page.WaitForAssertion(() => Assert.Contains("ИП Петров Чистый берег 2", Rows(page)[0]));
     }
 
     [Fact]

@@ -41,10 +41,10 @@ public class PostsTests : AppTest
     {
         var otherId = await AddCarWashWithAPost();
         var page = await OpenPage();
-        Assert.Equal(["Пост 2 Wash 0102", "Пост 1 Wash 0101"], Rows(page).Select(r => r.Trim()));
+        Assert.Equal(["Пост 2 Wash 0102", "Пост 1 Wash 0101"], Rows(page));
 
         var other = RenderPage<PostsPage>($"/PostsPage?CarWashId={otherId}");
-        other.WaitForAssertion(() => Assert.Equal(["Пост В Wash 0009"], Rows(other).Select(r => r.Trim())));
+        other.WaitForAssertion(() => Assert.Equal(["Пост В Wash 0009"], Rows(other)));
     }
 
     [Fact]
@@ -58,7 +58,7 @@ public class PostsTests : AppTest
         page.FindAll(".mud-dialog input")[2].Change("7");
         page.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.Equal("Пост А Wash 0007", Rows(page)[0].Trim()));
+        page.WaitForAssertion(() => Assert.Equal("Пост А Wash 0007", Rows(page)[0]));
         Assert.Equal(3, Rows(page).Count);
         Assert.Equal(CarWashId, (await Stored()).Single(p => p.Name == "Пост А").CarWashId);
         Assert.Single((await Services.GetRequiredService<IPostsApi>().Get(new Posts.GetQuery { CarWashId = otherId })).Items);
@@ -74,7 +74,7 @@ public class PostsTests : AppTest
         page.Find(".mud-dialog input").Change("Пост 2Б");
         page.Find(".mud-dialog form").Submit();
 
-        page.WaitForAssertion(() => Assert.Equal("Пост 2Б Wash 0102", Rows(page)[0].Trim()));
+        page.WaitForAssertion(() => Assert.Equal("Пост 2Б Wash 0102", Rows(page)[0]));
         Assert.Equal(CarWashId, (await Stored()).Single(p => p.Name == "Пост 2Б").CarWashId);
     }
 

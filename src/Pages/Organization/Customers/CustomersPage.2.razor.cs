@@ -80,6 +80,18 @@ public class CustomersPage : CustomersPageModel
             AddText(builder, 9, "Общие бонусы клиентов : ", Company.CustomersBonuses.ToString("F0"));
         }
         builder.CloseElement();
+
+        builder.OpenComponent<MudButtonGroup>(11);
+        builder.AddAttribute(12, "ChildContent", (RenderFragment)(group =>
+        {
+            group.OpenComponent<MudButton>(0);
+            group.AddComponentParameter(1, "StartIcon", Icons.Material.Filled.Add);
+            group.AddComponentParameter(2, "Color", Color.Primary);
+            group.AddComponentParameter(3, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => Add("Добавить")));
+            group.AddAttribute(4, "ChildContent", (RenderFragment)(button => button.AddMarkupContent(0, "Создать")));
+            group.CloseComponent();
+        }));
+        builder.CloseComponent();
     }
 
     private void BuildHeader(RenderTreeBuilder builder)

@@ -47,19 +47,22 @@ public class CustomersPageModel : PageWithCrudTableComponentBase<CustomerDto, Ge
 
         var dialog = await DialogService.ShowAsync<RefillCustomerBalanceDialog>("Пополнить баланс", parameters);
         var res = await dialog.Result;
-        // The table reloads only when the refill dialog is confirmed, not when it is cancelled.
+        // The table and the company's totals reload only when the refill dialog is confirmed, not
+        // when it is cancelled.
         if (!res.Canceled)
         {
+            await Init(Query);
             await Table.ReloadServerData();
         }
     }
     
     protected override UpdateCommand GetUpdateCommand(CustomerDto context)
     {
-        // Only the company and user ids are carried into the edit command; context.User must not
-        // be null.
+        // Only the customer, company and user ids are carried into the edit command; context.User
+        // must not be null.
         return new UpdateCommand
         {
+            Id = context.Id,
             CompanyId = context.CompanyId,
             UserId = context.User.Id
         };
