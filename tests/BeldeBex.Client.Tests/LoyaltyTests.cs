@@ -1,0 +1,149 @@
+using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using BeldeBex.Client.Layout;
+using BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms;
+using BeldeBex.Client.Pages.Loyalty.DailyDiscountPrograms;
+using BeldeBex.Client.Pages.Loyalty.LoyaltyGroups;
+using BeldeBex.Client.Services.Bl;
+using BeldeBex.Common.Dto.Loyalty;
+using DailyBonusePrograms = BeldeBex.Common.CQRS.DailyBonusePrograms;
+using DailyDiscountPrograms = BeldeBex.Common.CQRS.DailyDiscountPrograms;
+using LoyaltyGroups = BeldeBex.Common.CQRS.LoyaltyGroups;
+
+namespace BeldeBex.Client.Tests;
+
+public class LoyaltyTests : AppTest
+{
+    private static readonly Guid CompanyId = Guid.Parse("30000000-0000-0000-0000-000000000001");
+    private static readonly Guid GroupId = Guid.Parse("60000000-0000-0000-0000-000000000001");
+    private const string CarWashId = "40000000-0000-0000-0000-000000000001";
+
+    private async Task<IRenderedComponent<MainLayout>> Open<TPage>(string address, int rows) where TPage : Microsoft.AspNetCore.Components.IComponent
+    {
+        await SignIn();
+        var page = RenderPage<TPage>(address);
+        page.WaitForAssertion(() => Assert.Equal(rows, Rows(page).Count));
+        return page;
+    }
+
+    /// <summary>
+    /// The rows of the default group's table and of the expanded group's table.
+    /// </summary>
+    private static (List<string> Default, List<string> Group) ProgramTables(IRenderedComponent<MainLayout> page)
+    {
+        var cards = page.FindAll(".mud-card");
+        return (cards[0].QuerySelectorAll("tbody tr").Select(Text).ToList(),
+            cards[1].QuerySelectorAll("tbody tbody tr").Select(Text).ToList());
+    }
+
+    private async Task<List<DailyDiscountProgramDto>> DiscountPrograms()
+        => (await Services.GetRequiredService<IDailyDiscountProgramsApi>().Get(new DailyDiscountPrograms.GetQuery())).Items.ToList();
+
+    [Fact]
+    public async Task GroupsOfTheCompanyAreListedAddedEditedAndDeleted()
+    {
+        var page = await Open<LoyaltyGroupsPage>($"/LoyaltyGroupsPage?CompanyId={CompanyId}", 1);
+        Assert.Equal($"{GroupId} Постоянные Больше 10 моек 01.11.2026 13:00:00", Rows(page)[0]);
+
+        Click(page, "Создать");
+        page.WaitForAssertion(() => page.FindAll(".mud-dialog input")[0].Change("VIP"));
+        page.Find(".mud-dialog form").Submit();
+        page.WaitForAssertion(() => Assert.Equal(2, Rows(page).Count));
+        var api = Services.GetRequiredService<ILoyaltyGroupsApi>();
+        Assert.Equal(CompanyId, (await api.Get(new LoyaltyGroups.GetQuery())).Items.Single(g => g.Name == "VIP").CompanyId);
+
+        ClickRow(page, 0);
+        page.WaitForAssertion(() => Assert.Equal("VIP", page.Find(".mud-dialog input").GetAttribute("value")));
+        page.Find(".mud-dialog input").Change("VIP+");
+        page.Find(".mud-dialog form").Submit();
+        page.WaitForAssertion(() => Assert.Contains(" VIP+ ", Rows(page)[0]));
+
+        ClickRow(page, 1);
+        Click(page, "Да");
+        page.WaitForAssertion(() => Assert.Single(Rows(page)));
+    }
+
+    [Fact]
+    public async Task GroupWithoutANameIsNotSent()
+    {
+        var page = await Open<LoyaltyGroupsPage>($"/LoyaltyGroupsPage?CompanyId={CompanyId}", 1);
+        Click(page, "Создать");
+
+        page.WaitForAssertion(() => page.Find(".mud-dialog form").Submit());
+
+        page.WaitForAssertion(() => Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent));
+        Assert.Single((await Services.GetRequiredService<ILoyaltyGroupsApi>().Get(new LoyaltyGroups.GetQuery())).Items);
+    }
+
+    [Fact]
+    public async Task DefaultGroupProgramsStayApartFromAGroupsPrograms()
+    {
+        await SignIn();
+        await Services.GetRequiredService<IDailyDiscountProgramsApi>().Create(new DailyDiscountPrograms.CreateCommand
+            { CarWashId = Guid.Parse(CarWashId), LoyaltyGroupId = GroupId, Percent = 15, IsAroundTheClock = true, IsEnabled = true });
+        var page = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={CarWashId}", 2);
+
+        page.WaitForAssertion(() => page.FindAll("tbody tr").Single(r => r.TextContent.Contains("Постоянные")).QuerySelector("td")!.Click());
+
+        page.WaitForAssertion(() => Assert.Single(ProgramTables(page).Group));
+        Assert.Equal(["10 06:00 10:00"], ProgramTables(page).Default);
+        Assert.Equal("15 Круглосуточно Да", ProgramTables(page).Group[0]);
+    }
+
+    [Fact]
+    public async Task NewDiscountProgramIsEnabledInItsOwnTableOnlyAndHeldAt100Percent()
+    {
+        var page = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={CarWashId}", 2);
+        page.WaitForAssertion(() => page.FindAll("tbody tr").Single(r => r.TextContent.Contains("Постоянные")).QuerySelector("td")!.Click());
+        page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("button").Count(b => b.TextContent.Contains("Добавить"))));
+
+        page.WaitForAssertion(() => page.FindAll("button").Last(b => b.TextContent.Contains("Добавить")).Click());
+        page.WaitForAssertion(() => page.Find(".mud-dialog input").Change("150"));
+        page.Find(".mud-dialog input[type=checkbox]").Change(true);
+        page.Find(".mud-dialog form").Submit();
+
+        page.WaitForAssertion(() => Assert.Single(ProgramTables(page).Group));
+        Assert.Single(ProgramTables(page).Default);
+        var added = (await DiscountPrograms()).Single(p => p.LoyaltyGroupId == GroupId);
+        Assert.Equal((100m, true, true), (added.Percent, added.IsEnabled, added.IsAroundTheClock));
+    }
+
+    [Fact]
+    public async Task DiscountEditDialogSavesTheProgramWithItsEnabledSwitch()
+    {
+        var page = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={CarWashId}", 2);
+        page.WaitForAssertion(() => page.FindAll(".mud-card")[0].QuerySelector("tbody tr button")!.Click());
+
+        page.WaitForAssertion(() => Assert.Equal("10", page.FindAll(".mud-dialog input")[1].GetAttribute("value")));
+        page.FindAll(".mud-dialog input")[0].Change(false);
+        page.FindAll(".mud-dialog input")[1].Change("20");
+        page.Find(".mud-dialog form").Submit();
+
+        page.WaitForAssertion(() => Assert.Equal(["20 06:00 10:00"], ProgramTables(page).Default));
+        Assert.False((await DiscountPrograms()).Single().IsEnabled);
+    }
+
+    [Fact]
+    public async Task BonusProgramsAreAddedToTheDefaultGroupAndEdited()
+    {
+        var page = await Open<DailyBonuseProgramsPage>($"/DailyBonuseProgramsPage?Id={CarWashId}", 1);
+        page.WaitForAssertion(() => page.FindAll("button").First(b => b.TextContent.Contains("Добавить")).Click());
+        page.WaitForAssertion(() => page.FindAll(".mud-dialog input")[0].Change("500"));
+        page.FindAll(".mud-dialog input")[1].Change("50");
+        page.FindAll(".mud-dialog input")[3].Change("06:00");
+        page.FindAll(".mud-dialog input").Last().Change("7");
+        page.Find(".mud-dialog form").Submit();
+        page.WaitForAssertion(() => Assert.Equal(2, Rows(page).Count));
+        Assert.Equal("500 50 06:00 7 Да", Rows(page)[0]);
+
+        ClickRow(page, 0);
+        page.WaitForAssertion(() => Assert.Equal("500", page.FindAll(".mud-dialog input")[1].GetAttribute("value")));
+        page.FindAll(".mud-dialog input")[0].Change(false);
+        page.FindAll(".mud-dialog input")[1].Change("600");
+        page.Find(".mud-dialog form").Submit();
+
+        page.WaitForAssertion(() => Assert.Equal("600 50 06:00 7 Нет", Rows(page)[0]));
+        var bonus = (await Services.GetRequiredService<IDailyBonuseProgramsApi>().Get(new DailyBonusePrograms.GetQuery { IsDefaultGroup = true })).Items.Single();
+        Assert.Equal((600m, 50m, 7, false), (bonus.Threshold, bonus.Sum, bonus.ValidDays, bonus.IsEnabled));
+    }
+}
