@@ -1,8 +1,10 @@
 using BeldeBex.Client.Pages._Base;
 using BeldeBex.Client.Services;
 using BeldeBex.Client.Services.Bl;
+using BeldeBex.Common.CQRS.Auth;
 using BeldeBex.Common.CQRS.Users;
 using BeldeBex.Common.Dto.Authorization;
+using MudBlazor;
 
 namespace BeldeBex.Client.Pages.Users;
 
@@ -13,8 +15,17 @@ namespace BeldeBex.Client.Pages.Users;
 public class UsersPageModel : PageWithCrudTableComponentBase
     <UserDto, GetQuery, CreateCommand, UpdateCommand, IUsersApi, AddUserDialog, UpdateUserDialog>
 {
-    protected Task SetUserPassword(UserDto context)
+    /// <summary>
+    /// Asks for the user's new password and sends it; a cancelled dialog sends nothing.
+    /// </summary>
+    protected async Task SetUserPassword(UserDto context)
     {
-        return Task.CompletedTask;
+        var parameters = new DialogParameters { { "Command", new SetUserPasswordCommand { UserId = context.Id } } };
+        var dialog = await DialogService.ShowAsync<SetUserPasswordDialog>($"Пароль пользователя {context.UserName}", parameters);
+        var result = await dialog.Result;
+        if (result.Canceled)
+            return;
+
+        await Spinner.Load(() => AuthService.SetUserPassword((SetUserPasswordCommand)result.Data!));
     }
 }
