@@ -58,6 +58,16 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
         await Server.DisposeAsync();
     }
 
+    /// <summary>
+    /// Waits until the page has loaded the record its dialogs are given (a private property of its
+    /// model, set after the first rows may already show).
+    /// </summary>
+    protected static void WaitForLoaded<TPage>(IRenderedComponent<MainLayout> page, string property) where TPage : IComponent
+    {
+        var loaded = typeof(TPage).BaseType!.GetProperty(property, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!;
+        page.WaitForAssertion(() => Assert.NotNull(loaded.GetValue(page.FindComponent<TPage>().Instance)));
+    }
+
     protected static IReadOnlyList<string> Rows(IRenderedComponent<MainLayout> page)
         => page.FindAll("tbody tr.mud-table-row").Select(Text).ToList();
 

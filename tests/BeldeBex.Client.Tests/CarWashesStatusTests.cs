@@ -47,10 +47,11 @@ public class CarWashesStatusTests : AppTest
 
         var page = RenderPage<CarWashesStatusPage>("/CarWashesStatusPage");
         page.WaitForAssertion(() => Assert.Equal(2, Rows(page).Count));
-        page.FindAll("tbody tr").Single(r => r.TextContent.Contains("Мойка на Баумана")).QuerySelector("button")!.Click();
+        page.WaitForAssertion(() => page.FindAll("tbody tr").Single(r => r.TextContent.Contains("Мойка на Баумана")).QuerySelector("button")!.Click());
 
         page.WaitForAssertion(() => Assert.Equal(2, page.FindAll(".mud-card")[1].QuerySelectorAll("tbody tbody tr").Length));
-        Assert.Equal(["Пост 1", "Пост 2"], page.FindAll(".mud-card")[0].QuerySelectorAll("tbody tr td:first-child").Select(c => c.TextContent).Order());
+        page.WaitForAssertion(() => Assert.Equal(["Пост 1", "Пост 2"],
+            page.FindAll(".mud-card")[0].QuerySelectorAll("tbody tbody tr td:first-child").Select(c => c.TextContent).Order()));
         Assert.DoesNotContain("Пост В", page.Markup);
     }
 

@@ -18,10 +18,11 @@ public class LoyaltyTests : AppTest
     private static readonly Guid GroupId = Guid.Parse("60000000-0000-0000-0000-000000000001");
     private const string CarWashId = "40000000-0000-0000-0000-000000000001";
 
-    private async Task<IRenderedComponent<MainLayout>> Open<TPage>(string address, int rows) where TPage : Microsoft.AspNetCore.Components.IComponent
+    private async Task<IRenderedComponent<MainLayout>> Open<TPage>(string address, int rows, string loaded) where TPage : Microsoft.AspNetCore.Components.IComponent
     {
         await SignIn();
         var page = RenderPage<TPage>(address);
+        WaitForLoaded<TPage>(page, loaded);
         page.WaitForAssertion(() => Assert.Equal(rows, Rows(page).Count));
         return page;
     }
@@ -42,7 +43,7 @@ public class LoyaltyTests : AppTest
     [Fact]
     public async Task GroupsOfTheCompanyAreListedAddedEditedAndDeleted()
     {
-        var page = await Open<LoyaltyGroupsPage>($"/LoyaltyGroupsPage?CompanyId={CompanyId}", 1);
+        var page = await Open<LoyaltyGroupsPage>($"/LoyaltyGroupsPage?CompanyId={CompanyId}", 1, "Company");
         Assert.Equal($"{GroupId} Постоянные Больше 10 моек 01.11.2026 13:00:00", Rows(page)[0]);
 
         Click(page, "Создать");
@@ -66,7 +67,7 @@ public class LoyaltyTests : AppTest
     [Fact]
     public async Task GroupWithoutANameIsNotSent()
     {
-        var page = await Open<LoyaltyGroupsPage>($"/LoyaltyGroupsPage?CompanyId={CompanyId}", 1);
+        var page = await Open<LoyaltyGroupsPage>($"/LoyaltyGroupsPage?CompanyId={CompanyId}", 1, "Company");
         Click(page, "Создать");
 
         page.WaitForAssertion(() => page.Find(".mud-dialog form").Submit());
@@ -81,7 +82,7 @@ public class LoyaltyTests : AppTest
         await SignIn();
         await Services.GetRequiredService<IDailyDiscountProgramsApi>().Create(new DailyDiscountPrograms.CreateCommand
             { CarWashId = Guid.Parse(CarWashId), LoyaltyGroupId = GroupId, Percent = 15, IsAroundTheClock = true, IsEnabled = true });
-        var page = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={CarWashId}", 2);
+        var page = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={CarWashId}", 2, "CarWash");
 
         page.WaitForAssertion(() => page.FindAll("tbody tr").Single(r => r.TextContent.Contains("Постоянные")).QuerySelector("td")!.Click());
 
@@ -93,7 +94,7 @@ public class LoyaltyTests : AppTest
     [Fact]
     public async Task NewDiscountProgramIsEnabledInItsOwnTableOnlyAndHeldAt100Percent()
     {
-        var page = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={CarWashId}", 2);
+        var page = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={CarWashId}", 2, "CarWash");
         page.WaitForAssertion(() => page.FindAll("tbody tr").Single(r => r.TextContent.Contains("Постоянные")).QuerySelector("td")!.Click());
         page.WaitForAssertion(() => Assert.Equal(2, page.FindAll("button").Count(b => b.TextContent.Contains("Добавить"))));
 
@@ -111,7 +112,7 @@ public class LoyaltyTests : AppTest
     [Fact]
     public async Task DiscountEditDialogSavesTheProgramWithItsEnabledSwitch()
     {
-        var page = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={CarWashId}", 2);
+        var page = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={CarWashId}", 2, "CarWash");
         page.WaitForAssertion(() => page.FindAll(".mud-card")[0].QuerySelector("tbody tr button")!.Click());
 
         page.WaitForAssertion(() => Assert.Equal("10", page.FindAll(".mud-dialog input")[1].GetAttribute("value")));
@@ -126,7 +127,7 @@ public class LoyaltyTests : AppTest
     [Fact]
     public async Task BonusProgramsAreAddedToTheDefaultGroupAndEdited()
     {
-        var page = await Open<DailyBonuseProgramsPage>($"/DailyBonuseProgramsPage?Id={CarWashId}", 1);
+        var page = await Open<DailyBonuseProgramsPage>($"/DailyBonuseProgramsPage?Id={CarWashId}", 1, "CarWash");
         page.WaitForAssertion(() => page.FindAll("button").First(b => b.TextContent.Contains("Добавить")).Click());
         page.WaitForAssertion(() => page.FindAll(".mud-dialog input")[0].Change("500"));
         page.FindAll(".mud-dialog input")[1].Change("50");

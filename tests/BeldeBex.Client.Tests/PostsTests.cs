@@ -18,9 +18,7 @@ public class PostsTests : AppTest
         await SignIn();
         var page = RenderPage<PostsPage>($"/PostsPage?CarWashId={CarWashId}");
         page.WaitForAssertion(() => Assert.Equal(2, Rows(page).Count));
-        // The page's car wash, which its dialogs are given, is loaded after the first rows.
-        var carWash = typeof(PostsPageModel).GetProperty("CarWash", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)!;
-        page.WaitForAssertion(() => Assert.NotNull(carWash.GetValue(page.FindComponent<PostsPage>().Instance)));
+        WaitForLoaded<PostsPage>(page, "CarWash");
         return page;
     }
 
