@@ -76,13 +76,22 @@ public class CarWashesStatusTests : AppTest
         var page = await OpenExpanded();
         ClickInCard(page, 1, "Пост 2");
         page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(".mud-dialog button[disabled]")));
-        var build = (await Services.GetRequiredService<IUpdatePostSoftwareApi>().Get(new GetExtraBuildsQuery())).Items.First(b => b.BuildId == 41);
+        var api = Services.GetRequiredService<IUpdatePostSoftwareApi>();
+        var builds = (await api.Get(new GetExtraBuildsQuery())).Items;
+        var buildSelect = page.FindComponent<MudSelect<SoftwareBuildDto>>().Instance;
 
-        await page.InvokeAsync(() => page.FindComponent<MudSelect<SoftwareBuildDto>>().Instance.ValueChanged.InvokeAsync(build));
+        await page.InvokeAsync(() => buildSelect.ValueChanged.InvokeAsync(builds.First(b => b.BuildId == 42)));
         page.WaitForAssertion(() => Assert.Single(page.FindComponents<MudSelect<SoftwareBuildArtifactDto>>()));
         var packages = page.FindComponent<MudSelect<SoftwareBuildArtifactDto>>();
         Assert.NotEmpty(page.FindAll(".mud-dialog button[disabled]"));
-        var package = (await Services.GetRequiredService<IUpdatePostSoftwareApi>().Get(new GetExtraBuildArtifactsQuery { BuildId = 41 })).Items.Last();
+        var newer = (await api.Get(new GetExtraBuildArtifactsQuery { BuildId = 42 })).Items.Single();
+        await page.InvokeAsync(() => packages.Instance.ValueChanged.InvokeAsync(newer));
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".mud-dialog button[disabled]")));
+
+        await page.InvokeAsync(() => buildSelect.ValueChanged.InvokeAsync(builds.First(b => b.BuildId == 41)));
+        page.WaitForAssertion(() => Assert.NotEmpty(page.FindAll(".mud-dialog button[disabled]")));
+        Assert.Null(packages.Instance.Value);
+        var package = (await api.Get(new GetExtraBuildArtifactsQuery { BuildId = 41 })).Items.Last();
         await page.InvokeAsync(() => packages.Instance.ValueChanged.InvokeAsync(package));
         page.WaitForAssertion(() => Assert.Empty(page.FindAll(".mud-dialog button[disabled]")));
         page.Find(".mud-dialog form").Submit();

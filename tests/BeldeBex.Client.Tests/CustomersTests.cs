@@ -1,11 +1,13 @@
 using Bunit;
 using Microsoft.Extensions.DependencyInjection;
 using MudBlazor;
+using BeldeBex.Client.Interfaces;
 using BeldeBex.Client.Layout;
 using BeldeBex.Client.Pages.Organization.Customers;
 using BeldeBex.Client.Services.Bl;
 using BeldeBex.Common.Dto;
 using BeldeBex.Common.Dto.Authorization;
+using BeldeBex.Common.CQRS.Auth;
 using BeldeBex.Common.Dto.Users;
 using Customers = BeldeBex.Common.CQRS.Customers;
 
@@ -63,6 +65,7 @@ public class CustomersTests : AppTest
         page.WaitForAssertion(() => page.FindAll("tbody tr")[0].QuerySelectorAll("button")[1].Click());
         page.WaitForAssertion(() => Assert.Equal("client2", page.FindComponent<MudAutocomplete<UserDto>>().Instance.Value?.UserName));
         Assert.Equal("Чистый берег", page.FindComponent<MudAutocomplete<CompanyDto>>().Instance.Value?.CompanyName);
+        Assert.False(page.FindComponent<MudAutocomplete<CompanyDto>>().Instance.Disabled);
 
         await Pick<UserDto>(page, "Иван");
         page.Find(".mud-dialog form").Submit();
@@ -70,6 +73,12 @@ public class CustomersTests : AppTest
         page.WaitForAssertion(() => Assert.Contains("petrov Иван Петров 120.00", Rows(page)[0]));
         var edited = (await Stored()).Single(c => c.Id == Guid.Parse("70000000-0000-0000-0000-000000000002"));
         Assert.Equal("petrov", edited.User.UserName);
+
+        var auth = Services.GetRequiredService<IAuthService>();
+        await auth.SetUserPassword(new SetUserPasswordCommand { UserId = edited.User.Id, Password = "owner1" });
+        await auth.SignIn("petrov", "owner1");
+        page.WaitForAssertion(() => page.FindAll("tbody tr")[0].QuerySelectorAll("button")[1].Click());
+        page.WaitForAssertion(() => Assert.True(page.FindComponent<MudAutocomplete<CompanyDto>>().Instance.Disabled));
     }
 
     [Fact]

@@ -6,6 +6,8 @@ using BeldeBex.Client.Pages.Loyalty.DailyDiscountPrograms;
 using BeldeBex.Client.Pages.Loyalty.LoyaltyGroups;
 using BeldeBex.Client.Services.Bl;
 using BeldeBex.Common.Dto.Loyalty;
+using CarWashes = BeldeBex.Common.CQRS.CarWashes;
+using Companies = BeldeBex.Common.CQRS.Companies;
 using DailyBonusePrograms = BeldeBex.Common.CQRS.DailyBonusePrograms;
 using DailyDiscountPrograms = BeldeBex.Common.CQRS.DailyDiscountPrograms;
 using LoyaltyGroups = BeldeBex.Common.CQRS.LoyaltyGroups;
@@ -18,12 +20,20 @@ public class LoyaltyTests : AppTest
     private static readonly Guid GroupId = Guid.Parse("60000000-0000-0000-0000-000000000001");
     private const string CarWashId = "40000000-0000-0000-0000-000000000001";
 
+    /// <summary>
+    /// The page once its groups have been loaded with the company filter and no table is loading.
+    /// </summary>
     private async Task<IRenderedComponent<MainLayout>> Open<TPage>(string address, int rows, string loaded) where TPage : Microsoft.AspNetCore.Components.IComponent
     {
         await SignIn();
         var page = RenderPage<TPage>(address);
         WaitForLoaded<TPage>(page, loaded);
-        page.WaitForAssertion(() => Assert.Equal(rows, Rows(page).Count));
+        page.WaitForAssertion(() => Assert.Contains(Requests, r => r.StartsWith("/api/v1/LoyaltyGroups") && r.Contains("CompanyId=")));
+        page.WaitForAssertion(() =>
+        {
+            Assert.Empty(page.FindAll(".mud-table-loading-progress"));
+            Assert.Equal(rows, Rows(page).Count);
+        });
         return page;
     }
 
@@ -89,6 +99,19 @@ public class LoyaltyTests : AppTest
         page.WaitForAssertion(() => Assert.Single(ProgramTables(page).Group));
         Assert.Equal(["10 06:00 10:00"], ProgramTables(page).Default);
         Assert.Equal("15 Круглосуточно Да", ProgramTables(page).Group[0]);
+    }
+
+    [Fact]
+    public async Task ProgramPagesListOnlyTheGroupsOfTheCarWashsCompany()
+    {
+        await SignIn();
+        var company = await Services.GetRequiredService<ICompaniesApi>().Create(new Companies.CreateCommand
+            { OwnerId = Guid.Parse("20000000-0000-0000-0000-000000000001"), CompanyName = "Вторая", Address = "Пушкина, 5" });
+        var carWash = await Services.GetRequiredService<ICarWashesApi>().Create(new CarWashes.CreateCommand
+            { CompanyId = company.Id, Name = "Мойка на Пушкина", Address = "Пушкина, 7" });
+
+        await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={carWash.Id}", 0, "CarWash");
+        await Open<DailyBonuseProgramsPage>($"/DailyBonuseProgramsPage?Id={carWash.Id}", 0, "CarWash");
     }
 
     [Fact]

@@ -112,7 +112,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
                 header.OpenComponent<MudTh>(116);
                 header.AddComponentParameter(117, "Style", "width: 80px");
                 header.CloseComponent();
-                // The ID column is added only for SuperAdmin or higher. The row template checks
+                // The ID column is added only for Admin or higher. The row template checks
                 // the same condition at line 131, so header and cells stay aligned.
                 if (CurrentUser.Role >= UserRole.Admin)
                 {

@@ -82,6 +82,7 @@ public class DailyBonuseProgramsPageModel : ComponentBase
             CarWash = carWashes.Items.First();
             LoyaltyGroupsQuery.CompanyId = CarWash.CompanyId;
         });
+        await Table.ReloadServerData();
     }
 
     /// <summary>

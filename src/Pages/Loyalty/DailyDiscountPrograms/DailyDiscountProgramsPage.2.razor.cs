@@ -63,7 +63,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                     {
                         // The role check compares the numeric values of the enum, so Manager and
                         // every role with a higher value see the add button. Reordering
-                        // ProgramUserRole changes who can add programs.
+                        // UserRole changes who can add programs.
                         if ((int)CurrentUser.Role >= (int)UserRole.Manager)
                         {
                             __builder5.OpenComponent<global::MudBlazor.MudButton>(23);
@@ -74,7 +74,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                             __builder5.AddComponentParameter(26, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)(this), new global::System.Func<global::System.Threading.Tasks.Task>(AddDefaultDiscountProgram))));
                             __builder5.AddAttribute(27, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder6) =>
                             {
-                                __builder6.AddMarkupContent(28, "Добавить бонусную программу");
+                                __builder6.AddMarkupContent(28, "Добавить скидочную программу");
                             }
                             ));
                             __builder5.CloseComponent();

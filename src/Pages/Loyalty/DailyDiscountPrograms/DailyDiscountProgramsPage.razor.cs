@@ -72,6 +72,7 @@ public class DailyDiscountProgramsPageModel : ComponentBase
             CarWash = carWashResult.Items.First();
             LoyaltyGroupsQuery.CompanyId = CarWash.CompanyId;
         });
+        await Table.ReloadServerData();
     }
 
     /// <summary>

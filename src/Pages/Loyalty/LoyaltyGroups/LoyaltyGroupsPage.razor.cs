@@ -76,7 +76,7 @@ public class LoyaltyGroupsPage : LoyaltyGroupsPageModel
     }
 
     /// <summary>
-    /// Header columns have to match BuildRow one for one. The ID column exists only for SuperAdmin
+    /// Header columns have to match BuildRow one for one. The ID column exists only for Admin
     /// and above, and the same role check is used in both places so the cells stay lined up.
     /// </summary>
     private void BuildHeader(RenderTreeBuilder header)

@@ -54,7 +54,7 @@ public class UpdatePostSoftwareDialog : ComponentBase
 
     /// <summary>
     /// Keeps Command.BuildId in step with the selected build. Clearing the build sets BuildId to 0
-    /// and returns without touching Artifacts, so the previous list and selected package stay.
+    /// and returns without touching Artifacts, so the previous list stays.
     /// </summary>
     private async Task LoadArtifacts()
     {
@@ -104,6 +104,8 @@ public class UpdatePostSoftwareDialog : ComponentBase
         set
         {
             _selectedBuild = value;
+            // A package belongs to one build, so a new build needs its own package chosen.
+            SelectedArtifact = null;
             // Discarded task: the setter cannot await, so exceptions from the artifact load are
             // not observed here.
             _ = LoadArtifacts();

@@ -31,7 +31,7 @@ namespace BeldeBex.Client.Pages.Organization.CustomerSessions
         private const string RowsPerPageText = "Элементов на странице";
 
         /// <summary>
-        /// IDs are shown to SystemAdministrator and any role ranked above it, because the
+        /// IDs are shown to Admin and any role ranked above it, because the
         /// comparison relies on the enum's numeric order. Reordering UserRole values changes who
         /// sees IDs.
         /// </summary>

@@ -50,7 +50,7 @@ public class UpdateCustomerDialogModel : UpdateDialogComponentBase<CustomerDto, 
 
     protected override async Task OnInitializedAsync()
     {
-        // The value is a role, not a company id; any role ranked below Role.Super sets IsNotAdmin.
+        // The value is a role, not a company id; any role ranked below UserRole.Admin sets IsNotAdmin.
         var companyId = (await AuthService.GetCurrentUser()).Role;
         IsNotAdmin = companyId < UserRole.Admin;
         var companies = await CompaniesApi.Get(new CompaniesGetQuery());
