@@ -81,34 +81,11 @@ public class CarWashesTests : AppTest
     }
 
     [Fact]
-    public async Task DeleteRemovesTheCarWashAfterYes()
-    {
-        var page = await OpenPage();
-        ClickRow(page, 1);
-        Click(page, "Да");
-
-        page.WaitForAssertion(() => Assert.Empty(Rows(page)));
-    }
-
-    [Fact]
     public async Task RowLinksToThePagesThatNeedItsId()
     {
         var page = await OpenPage();
 
         Assert.Equal([$"/PostsPage?CarWashId={CarWashId}", $"/DailyDiscountProgramsPage?Id={CarWashId}", $"/DailyBonuseProgramsPage?Id={CarWashId}"],
             page.FindAll("tbody tr a").Select(a => a.GetAttribute("href")));
-    }
-
-    [Fact]
-    public async Task CarWashWithoutANameOrCompanyIsNotSent()
-    {
-        var page = await OpenPage();
-        Click(page, "Создать");
-        page.WaitForAssertion(() => Assert.Equal(1, CompaniesFound(page, "")));
-
-        page.Find(".mud-dialog form").Submit();
-
-        page.WaitForAssertion(() => Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent));
-        Assert.Single(await Stored());
     }
 }

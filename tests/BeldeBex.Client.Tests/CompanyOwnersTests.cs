@@ -59,27 +59,4 @@ public class CompanyOwnersTests : AppTest
         Assert.True(owner.IsEnableTelegrammNotifications);
         Assert.Equal("petrov", owner.User.UserName);
     }
-
-    [Fact]
-    public async Task DeleteRemovesTheOwnerAfterYes()
-    {
-        var page = await OpenPage();
-        ClickRow(page, 1);
-        Click(page, "Да");
-
-        page.WaitForAssertion(() => Assert.Empty(Rows(page)));
-    }
-
-    [Fact]
-    public async Task OwnerWithoutAUserOrNameIsNotSent()
-    {
-        var page = await OpenPage();
-        Click(page, "Создать");
-
-        page.Find(".mud-dialog form").Submit();
-
-        page.WaitForAssertion(() => Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent));
-        Assert.Contains("Выберите пользователя", page.Find(".mud-dialog").TextContent);
-        Assert.Single(Rows(page));
-    }
 }

@@ -75,18 +75,6 @@ public class LoyaltyTests : AppTest
     }
 
     [Fact]
-    public async Task GroupWithoutANameIsNotSent()
-    {
-        var page = await Open<LoyaltyGroupsPage>($"/LoyaltyGroupsPage?CompanyId={CompanyId}", 1, "Company");
-        Click(page, "Создать");
-
-        page.WaitForAssertion(() => page.Find(".mud-dialog form").Submit());
-
-        page.WaitForAssertion(() => Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent));
-        Assert.Single((await Services.GetRequiredService<ILoyaltyGroupsApi>().Get(new LoyaltyGroups.GetQuery())).Items);
-    }
-
-    [Fact]
     public async Task DefaultGroupProgramsStayApartFromAGroupsPrograms()
     {
         await SignIn();

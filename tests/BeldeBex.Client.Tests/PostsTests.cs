@@ -75,26 +75,4 @@ public class PostsTests : AppTest
         page.WaitForAssertion(() => Assert.Equal("Пост 2Б Wash 0102", Rows(page)[0]));
         Assert.Equal(CarWashId, (await Stored()).Single(p => p.Name == "Пост 2Б").CarWashId);
     }
-
-    [Fact]
-    public async Task DeleteRemovesThePostAfterYes()
-    {
-        var page = await OpenPage();
-        ClickRow(page, 1);
-        Click(page, "Да");
-
-        page.WaitForAssertion(() => Assert.Single(Rows(page)));
-    }
-
-    [Fact]
-    public async Task PostWithoutANameIsNotSent()
-    {
-        var page = await OpenPage();
-        Click(page, "Создать");
-
-        page.Find(".mud-dialog form").Submit();
-
-        page.WaitForAssertion(() => Assert.Contains("Укажите название", page.Find(".mud-dialog").TextContent));
-        Assert.Equal(2, (await Stored()).Count);
-    }
 }

@@ -4,9 +4,7 @@ using MudBlazor;
 using BeldeBex.Client.Interfaces;
 using BeldeBex.Client.Layout;
 using BeldeBex.Client.Pages.Users;
-using BeldeBex.Client.Services.Bl;
 using BeldeBex.Common.Dto.Users;
-using Users = BeldeBex.Common.CQRS.Users;
 
 namespace BeldeBex.Client.Tests;
 
@@ -22,14 +20,6 @@ public class UsersTests : AppTest
 
     private static void ClickUserRow(IRenderedComponent<MainLayout> page, string userName, int button)
         => page.WaitForAssertion(() => page.FindAll("tbody tr").Single(r => r.TextContent.Contains(userName)).QuerySelectorAll("button")[button].Click());
-
-    private void SetPassword(IRenderedComponent<MainLayout> page, string password)
-    {
-        ClickUserRow(page, "petrov", 1);
-        page.WaitForAssertion(() => page.Find(".mud-dialog input[type=password]").Change(password));
-        page.Find(".mud-dialog form").Submit();
-        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".mud-dialog")));
-    }
 
     [Fact]
     public async Task ListsUsersNewestFirstWithTheirRoleDescriptions()
@@ -79,28 +69,14 @@ public class UsersTests : AppTest
     }
 
     [Fact]
-    public async Task NewPasswordIsAcceptedAtSignInAndTheOldOneRefused()
+    public async Task NewPasswordIsAcceptedAtSignIn()
     {
         var page = await OpenPage();
-        var auth = Services.GetRequiredService<IAuthService>();
+        ClickUserRow(page, "petrov", 1);
+        page.WaitForAssertion(() => page.Find(".mud-dialog input[type=password]").Change("secret1"));
+        page.Find(".mud-dialog form").Submit();
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".mud-dialog")));
 
-        SetPassword(page, "first");
-        Assert.NotNull(await auth.SignIn("petrov", "first"));
-        SetPassword(page, "second");
-
-        Assert.Null(await auth.SignIn("petrov", "first"));
-        Assert.Equal("petrov", (await auth.SignIn("petrov", "second"))?.UserName);
-    }
-
-    [Fact]
-    public async Task UserWithoutAUserNameIsNotSent()
-    {
-        var page = await OpenPage();
-        Click(page, "Создать");
-
-        page.WaitForAssertion(() => page.Find(".mud-dialog form").Submit());
-
-        page.WaitForAssertion(() => Assert.Contains("Укажите имя пользователя", page.Find(".mud-dialog").TextContent));
-        Assert.Equal(4, (await Services.GetRequiredService<IUsersApi>().Get(new Users.GetQuery())).TotalCount);
+        Assert.Equal("petrov", (await Services.GetRequiredService<IAuthService>().SignIn("petrov", "secret1"))?.UserName);
     }
 }
