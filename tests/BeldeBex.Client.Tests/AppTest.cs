@@ -18,13 +18,12 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
 {
     protected readonly WebApplicationFactory<Program> Server = new();
     protected readonly MemoryLocalStorage Storage = new();
-    protected readonly System.Collections.Concurrent.ConcurrentQueue<string> Requests = new();
 
     protected AppTest()
     {
         DefaultWaitTimeout = TimeSpan.FromSeconds(5);
         JSInterop.Mode = JSRuntimeMode.Loose;
-        Services.AddSingleton(Server.CreateDefaultClient(new RequestLog(Requests)));
+        Services.AddSingleton(Server.CreateClient());
         Services.AddClientServices();
         Services.AddSingleton<ILocalStorageService>(Storage);
     }
@@ -93,17 +92,5 @@ public abstract class AppTest : BunitContext, IAsyncLifetime
 
     protected override void Dispose(bool disposing)
     {
-    }
-
-    /// <summary>
-    /// Notes the path and query of each request the client sends.
-    /// </summary>
-    private sealed class RequestLog(System.Collections.Concurrent.ConcurrentQueue<string> requests) : DelegatingHandler
-    {
-        protected override Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
-        {
-            requests.Enqueue(request.RequestUri!.PathAndQuery);
-            return base.SendAsync(request, cancellationToken);
-        }
     }
 }

@@ -21,14 +21,13 @@ public class LoyaltyTests : AppTest
     private const string CarWashId = "40000000-0000-0000-0000-000000000001";
 
     /// <summary>
-    /// The page once its groups have been loaded with the company filter and no table is loading.
+    /// The page once no table is loading and it shows that many rows.
     /// </summary>
     private async Task<IRenderedComponent<MainLayout>> Open<TPage>(string address, int rows, string loaded) where TPage : Microsoft.AspNetCore.Components.IComponent
     {
         await SignIn();
         var page = RenderPage<TPage>(address);
         WaitForLoaded<TPage>(page, loaded);
-        page.WaitForAssertion(() => Assert.Contains(Requests, r => r.StartsWith("/api/v1/LoyaltyGroups") && r.Contains("CompanyId=")));
         page.WaitForAssertion(() =>
         {
             Assert.Empty(page.FindAll(".mud-table-loading-progress"));
@@ -95,11 +94,14 @@ public class LoyaltyTests : AppTest
         await SignIn();
         var company = await Services.GetRequiredService<ICompaniesApi>().Create(new Companies.CreateCommand
             { OwnerId = Guid.Parse("20000000-0000-0000-0000-000000000001"), CompanyName = "Вторая", Address = "Пушкина, 5" });
+        await Services.GetRequiredService<ILoyaltyGroupsApi>().Create(new LoyaltyGroups.CreateCommand { CompanyId = company.Id, Name = "Своя" });
         var carWash = await Services.GetRequiredService<ICarWashesApi>().Create(new CarWashes.CreateCommand
             { CompanyId = company.Id, Name = "Мойка на Пушкина", Address = "Пушкина, 7" });
 
-        await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={carWash.Id}", 0, "CarWash");
-        await Open<DailyBonuseProgramsPage>($"/DailyBonuseProgramsPage?Id={carWash.Id}", 0, "CarWash");
+        var discounts = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={carWash.Id}", 1, "CarWash");
+        Assert.Contains(" Своя ", Rows(discounts)[0]);
+        var bonuses = await Open<DailyBonuseProgramsPage>($"/DailyBonuseProgramsPage?Id={carWash.Id}", 1, "CarWash");
+        Assert.Contains(" Своя ", Rows(bonuses)[0]);
     }
 
     [Fact]

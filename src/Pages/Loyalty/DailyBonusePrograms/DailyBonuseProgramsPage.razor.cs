@@ -91,6 +91,10 @@ public class DailyBonuseProgramsPageModel : ComponentBase
     /// </summary>
     protected async Task<TableData<CarWashLoyaltyGroupsTable<DailyBonuseProgramDto>>> Load(TableState ts)
     {
+        // The first render's load would ask for every company's groups, and its answer could come
+        // after the reload that OnInitializedAsync makes once the company is set.
+        if (LoyaltyGroupsQuery.CompanyId == null)
+            return new TableData<CarWashLoyaltyGroupsTable<DailyBonuseProgramDto>> { Items = [] };
         LoyaltyGroupsQuery.Fill(ts);
         var result = await LoyaltyGroupsApi.GetMapped<CarWashLoyaltyGroupsTable<DailyBonuseProgramDto>>(LoyaltyGroupsQuery);
         return new TableData<CarWashLoyaltyGroupsTable<DailyBonuseProgramDto>>() { TotalItems = result.TotalCount, Items = result.Items };

@@ -81,6 +81,10 @@ public class DailyDiscountProgramsPageModel : ComponentBase
     /// </summary>
     protected async Task<TableData<CarWashLoyaltyGroupsTable<DailyDiscountProgramDto>>> Load(TableState ts)
     {
+        // The first render's load would ask for every company's groups, and its answer could come
+        // after the reload that OnInitializedAsync makes once the company is set.
+        if (LoyaltyGroupsQuery.CompanyId == null)
+            return new TableData<CarWashLoyaltyGroupsTable<DailyDiscountProgramDto>> { Items = [] };
         LoyaltyGroupsQuery.Fill(ts);
         var result = await LoyaltyGroupsApi.GetMapped<CarWashLoyaltyGroupsTable<DailyDiscountProgramDto>>(
             LoyaltyGroupsQuery);
