@@ -68,6 +68,10 @@ public class LoyaltyTests : AppTest
         page.Find(".mud-dialog form").Submit();
         page.WaitForAssertion(() => Assert.Contains(" VIP+ ", Rows(page)[0]));
 
+        page.Find("th .mud-table-sort-label").Click();
+        page.Find("th .mud-table-sort-label").Click();
+        page.WaitForAssertion(() => Assert.Contains(" Постоянные ", Rows(page)[0]));
+
         ClickRow(page, 1);
         Click(page, "Да");
         page.WaitForAssertion(() => Assert.Single(Rows(page)));
@@ -89,19 +93,26 @@ public class LoyaltyTests : AppTest
     }
 
     [Fact]
-    public async Task ProgramPagesListOnlyTheGroupsOfTheCarWashsCompany()
+    public async Task ProgramPagesListOnlyTheGroupsOfTheCarWashsCompanyAndSortThemByCreation()
     {
         await SignIn();
         var company = await Services.GetRequiredService<ICompaniesApi>().Create(new Companies.CreateCommand
             { OwnerId = Guid.Parse("20000000-0000-0000-0000-000000000001"), CompanyName = "Вторая", Address = "Пушкина, 5" });
         await Services.GetRequiredService<ILoyaltyGroupsApi>().Create(new LoyaltyGroups.CreateCommand { CompanyId = company.Id, Name = "Своя" });
+        await Services.GetRequiredService<ILoyaltyGroupsApi>().Create(new LoyaltyGroups.CreateCommand { CompanyId = company.Id, Name = "Новая" });
         var carWash = await Services.GetRequiredService<ICarWashesApi>().Create(new CarWashes.CreateCommand
             { CompanyId = company.Id, Name = "Мойка на Пушкина", Address = "Пушкина, 7" });
 
-        var discounts = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={carWash.Id}", 1, "CarWash");
-        Assert.Contains(" Своя ", Rows(discounts)[0]);
-        var bonuses = await Open<DailyBonuseProgramsPage>($"/DailyBonuseProgramsPage?Id={carWash.Id}", 1, "CarWash");
-        Assert.Contains(" Своя ", Rows(bonuses)[0]);
+        var discounts = await Open<DailyDiscountProgramsPage>($"/DailyDiscountProgramsPage?Id={carWash.Id}", 2, "CarWash");
+        Assert.Contains(" Новая ", Rows(discounts)[0]);
+        discounts.Find("th .mud-table-sort-label").Click();
+        discounts.Find("th .mud-table-sort-label").Click();
+        discounts.WaitForAssertion(() => Assert.Contains(" Своя ", Rows(discounts)[0]));
+        var bonuses = await Open<DailyBonuseProgramsPage>($"/DailyBonuseProgramsPage?Id={carWash.Id}", 2, "CarWash");
+        Assert.Contains(" Новая ", Rows(bonuses)[0]);
+        bonuses.Find("th .mud-table-sort-label").Click();
+        bonuses.Find("th .mud-table-sort-label").Click();
+        bonuses.WaitForAssertion(() => Assert.Contains(" Своя ", Rows(bonuses)[0]));
     }
 
     [Fact]

@@ -125,7 +125,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
                 header.OpenComponent<MudTh>(129);
                 header.AddAttribute(130, "ChildContent", (RenderFragment)(cell =>
                 {
-                    cell.OpenComponent<MudTableSortLabel<CarWashDto>>(131);
+                    cell.OpenComponent<MudTableSortLabel<CarWashLoyaltyGroupsTable<DailyBonuseProgramDto>>>(131);
                     // This string reaches Load through TableState.SortLabel, so it must match what
                     // Load checks for. The descending default lists the newest groups first.
                     cell.AddComponentParameter(132, "SortLabel", "CreatedAtSortDirection");

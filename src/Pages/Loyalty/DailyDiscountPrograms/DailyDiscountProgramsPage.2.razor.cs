@@ -280,10 +280,9 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                     __builder4.OpenComponent<global::MudBlazor.MudTh>(105);
                     __builder4.AddAttribute(106, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder5) =>
                     {
-                        // The sort label is typed with CarWashDto even though the rows are group
-                        // wrappers. Sorting goes through ServerData, so only the label string
-                        // matters here.
-                        __builder5.OpenComponent<global::MudBlazor.MudTableSortLabel<global::BeldeBex.Common.Dto.CarWashDto>>(107);
+                        // The sort label is typed with the table's row type, the group wrapper,
+                        // else it never joins the table and clicks do not sort.
+                        __builder5.OpenComponent<global::MudBlazor.MudTableSortLabel<global::BeldeBex.Client.Models.CarWashLoyaltyGroupsTable<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>(107);
                         // Load receives this string as TableState.SortLabel, so renaming it
                         // requires the same change wherever Load reads the label.
                         __builder5.AddComponentParameter(108, "SortLabel", "CreatedAtSortDirection");

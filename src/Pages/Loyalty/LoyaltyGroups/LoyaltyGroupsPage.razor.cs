@@ -99,9 +99,9 @@ public class LoyaltyGroupsPage : LoyaltyGroupsPageModel
         header.OpenComponent<MudTh>(32);
         header.AddAttribute(33, "ChildContent", (RenderFragment)(cell =>
         {
-            // The type argument here is CarWashDto and not LoyaltyGroupDto. The sort label string
-            // is what Load receives, and Load has to recognise exactly this text.
-            cell.OpenComponent<MudTableSortLabel<CarWashDto>>(34);
+            // The type argument is the table's row type, else the label never joins the table. The
+            // sort label string is what Load receives, and Load has to recognise exactly this text.
+            cell.OpenComponent<MudTableSortLabel<LoyaltyGroupDto>>(34);
             cell.AddAttribute(35, "SortLabel", "CreatedAtSortDirection");
             // With no user interaction, the table starts out sorted newest first.
             cell.AddAttribute(36, "InitialDirection", SortDirection.Descending);
