@@ -72,6 +72,21 @@ public class MiniAppTests : AppTest
     }
 
     [Fact]
+    public async Task StartThatGetsNoAnswerStaysOnTheBalanceToTryAgain()
+    {
+        var page = OpenApp();
+        EnterCode(page, "0101");
+        page.WaitForAssertion(() => CheckButton(page).Click());
+        page.WaitForAssertion(() => Assert.Contains("Ваш баланс: 500₽", page.Markup));
+
+        await Server.DisposeAsync();
+        page.FindAll("button").Single(b => b.TextContent.Contains("Начать мойку")).Click();
+
+        page.WaitForAssertion(() => Assert.NotEmpty(Toasts));
+        Assert.Contains("Начать мойку", page.Markup);
+    }
+
+    [Fact]
     public void UnknownCodeShowsTheServersErrorAndStaysOnCodeEntry()
     {
         var page = OpenApp();

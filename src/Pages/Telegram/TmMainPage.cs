@@ -75,9 +75,11 @@ public class TmMainPage : ComponentBase
             SessionId = CheckBalanceResult.SessionId
         };
 
-        // The state moves to SuccessRefill even when the call returns null; the render tree then
-        // shows nothing until State changes.
         StartWashResult = await Spinner.Load(async () => await TelegramMiniApp.StartWash(command));
+
+        // A null result keeps the user on the balance view, so the start can be tried again.
+        if(StartWashResult == null)
+            return;
 
         State = TmBotState.SuccessRefill;
         // Only a successful start closes the app, after a one-second pause so the success message
