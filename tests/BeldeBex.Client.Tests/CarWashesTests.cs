@@ -44,6 +44,7 @@ public class CarWashesTests : AppTest
         var page = await OpenPage();
         Click(page, "Создать");
         page.WaitForAssertion(() => Assert.Equal(1, CompaniesFound(page, "")));
+        Assert.False(CompanyPicker(page).Instance.Converter.SetError);
 
         await page.InvokeAsync(() => CompanyPicker(page).Instance.ValueChanged.InvokeAsync(CompanyPicker(page).Instance.SearchFunc!("Чист", default).Result.Single()));
         page.FindAll(".mud-dialog input")[2].Change("Мойка на Пушкина");
@@ -72,6 +73,8 @@ public class CarWashesTests : AppTest
         var page = await OpenPage();
         ClickRow(page, 0);
         page.WaitForAssertion(() => Assert.Equal("Чистый берег", CompanyPicker(page).Instance.Value?.CompanyName));
+        // No zone is preselected, and the empty select shows no conversion error.
+        Assert.False(page.FindComponent<MudSelect<TimeZoneInfo>>().Instance.Converter.SetError);
 
         page.FindAll(".mud-dialog input")[2].Change("Мойка на Баумана 2");
         page.Find(".mud-dialog form").Submit();

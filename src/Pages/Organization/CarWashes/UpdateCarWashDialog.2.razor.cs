@@ -41,7 +41,7 @@ namespace BeldeBex.Client.Pages.Organization.CarWashes
                             content.AddComponentParameter(15, "Variant", Variant.Outlined);
                             // Shows name and address so companies sharing a name can be told apart
                             // in the list.
-                            content.AddComponentParameter(16, "ToStringFunc", new Func<CompanyDto, string>(e => e.CompanyName + " (" + e.Address + ")"));
+                            content.AddComponentParameter(16, "ToStringFunc", new Func<CompanyDto, string>(e => e != null ? e.CompanyName + " (" + e.Address + ")" : ""));
                             content.AddComponentParameter(17, "Value", SelectedCompanyOwner);
                             content.AddComponentParameter(18, "ValueChanged", EventCallback.Factory.Create<CompanyDto>(this, value => SelectedCompanyOwner = value));
                             content.CloseComponent();
@@ -51,7 +51,7 @@ namespace BeldeBex.Client.Pages.Organization.CarWashes
                             // Time zones are shown by DisplayName; the selected value is the
                             // TimeZoneInfo object itself, so it must be one of the instances in
                             // TimeZones to appear as selected.
-                            content.AddComponentParameter(22, "ToStringFunc", new Func<TimeZoneInfo, string>(tz => tz.DisplayName));
+                            content.AddComponentParameter(22, "ToStringFunc", new Func<TimeZoneInfo, string>(tz => tz != null ? tz.DisplayName : ""));
                             content.AddComponentParameter(23, "Variant", Variant.Outlined);
                             content.AddComponentParameter(24, "Value", SelectedTimeZone);
                             content.AddComponentParameter(25, "ValueChanged", EventCallback.Factory.Create<TimeZoneInfo>(this, value => SelectedTimeZone = value));

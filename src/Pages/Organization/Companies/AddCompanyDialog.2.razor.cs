@@ -61,7 +61,7 @@ public partial class AddCompanyDialog : AddCompanyDialogModel
             new Func<string, CancellationToken, Task<IEnumerable<CompanyOwnerDto>>>((value, _) => SearchCompanyOwners(value)));
         builder.AddComponentParameter(3, "Variant", Variant.Outlined);
         builder.AddComponentParameter(4, "ToStringFunc",
-            new Func<CompanyOwnerDto, string>(e => e.Name + " (" + e.Address + ")"));
+            new Func<CompanyOwnerDto, string>(e => e != null ? e.Name + " (" + e.Address + ")" : ""));
         builder.AddComponentParameter(5, "Value", SelectedCompanyOwner);
         builder.AddComponentParameter(6, "ValueChanged",
             EventCallback.Factory.Create<CompanyOwnerDto>(this, value => { SelectedCompanyOwner = value; }));

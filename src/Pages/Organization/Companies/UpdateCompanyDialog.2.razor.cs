@@ -50,7 +50,7 @@ public class UpdateCompanyDialog : UpdateCompanyDialogModel
                         // Shows an owner as "Name (Address)". For example, Name "Alpha" and
                         // Address "Main 1" display as "Alpha (Main 1)". A null field shows as an
                         // empty part, because string concatenation treats null as empty.
-                        __builder5.AddComponentParameter(16, "ToStringFunc", new global::System.Func<BeldeBex.Common.Dto.Users.CompanyOwnerDto, string>(e => ((e.Name + " (") + e.Address) + ")"));
+                        __builder5.AddComponentParameter(16, "ToStringFunc", new global::System.Func<BeldeBex.Common.Dto.Users.CompanyOwnerDto, string>(e => e != null ? ((e.Name + " (") + e.Address) + ")" : ""));
                         __builder5.AddComponentParameter(17, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BeldeBex.Common.Dto.Users.CompanyOwnerDto>(SelectedCompanyOwner));
                         // Writes the picked owner back to SelectedCompanyOwner so the next render
                         // shows the new choice.
