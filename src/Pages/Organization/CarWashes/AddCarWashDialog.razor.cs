@@ -30,9 +30,9 @@ public class AddCarWashDialogModel : AddDialogComponentBase<CarWashDto, CreateCo
     protected CompanyDto? SelectedCompany {
         get => _selectedCompany;
         set {
-            // Picking a different company sets CompanyId. Clearing the picker, or assigning the
-            // company that is already selected, resets both the selection and CompanyId to null.
-            if (value != null && value != _selectedCompany) {
+            // Picking a company sets CompanyId. Clearing the picker resets both the selection and
+            // CompanyId to null.
+            if (value != null) {
                 _selectedCompany = value;
                 Command.CompanyId = value.Id;
                 StateHasChanged();

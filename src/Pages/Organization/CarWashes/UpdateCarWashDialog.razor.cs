@@ -19,9 +19,8 @@ public class UpdateCarWashDialogModel : UpdateDialogComponentBase<CarWashDto, Up
     protected CompanyDto? SelectedCompanyOwner {
         get => _selectedCompanyOwner;
         set {
-            // Choosing a new company sets CompanyId. Clearing the picker, or assigning the same
-            // company again, resets CompanyId to null.
-            if (value != null && value != _selectedCompanyOwner) {
+            // Choosing a company sets CompanyId. Clearing the picker resets CompanyId to null.
+            if (value != null) {
                 _selectedCompanyOwner = value;
                 Command.CompanyId = value.Id;
                 StateHasChanged();

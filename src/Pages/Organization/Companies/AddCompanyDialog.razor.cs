@@ -18,12 +18,11 @@ public class AddCompanyDialogModel : _Base.AddDialogComponentBase<CompanyDto,
     protected CompanyOwnerDto? SelectedCompanyOwner
     {
         get => _selectedCompanyOwner;
-        // Any value that is null or equal to the current owner clears the selection and
-        // Command.OwnerId. Picking the same owner twice therefore leaves the company without an
-        // owner.
+        // A null value clears the selection and Command.OwnerId. Picking the same owner again
+        // keeps it.
         set
         {
-            if (value is not null && value != _selectedCompanyOwner)
+            if (value is not null)
             {
                 _selectedCompanyOwner = value;
                 Command.OwnerId = value.Id;

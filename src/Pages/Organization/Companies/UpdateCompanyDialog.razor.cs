@@ -17,11 +17,11 @@ public class UpdateCompanyDialogModel : _Base.UpdateDialogComponentBase<CompanyD
     protected CompanyOwnerDto? SelectedCompanyOwner
     {
         get => _selectedCompanyOwner;
-        // Any value that is null or equal to the current owner clears the selection and
-        // Command.OwnerId. Picking the same owner twice therefore removes the owner.
+        // A null value clears the selection and Command.OwnerId. Picking the same owner again
+        // keeps it.
         set
         {
-            if (value is not null && value != _selectedCompanyOwner)
+            if (value is not null)
             {
                 _selectedCompanyOwner = value;
                 Command.OwnerId = value.Id;

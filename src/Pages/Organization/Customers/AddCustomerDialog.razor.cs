@@ -28,9 +28,9 @@ public class AddCustomerDialogModel : AddDialogComponentBase<CustomerDto, Create
         get => _selectedCompany;
         set
         {
-            // Any null or repeated value clears both the selection and Command.CompanyId, so
-            // picking the same company again leaves none selected.
-            if (value != null && value != _selectedCompany)
+            // A null value clears both the selection and Command.CompanyId; picking the same
+            // company again keeps it.
+            if (value != null)
             {
                 _selectedCompany = value;
                 Command.CompanyId = value.Id;
@@ -89,8 +89,8 @@ public class AddCustomerDialogModel : AddDialogComponentBase<CustomerDto, Create
         get => _selectedUser;
         set
         {
-            // Same rule as SelectedCompany: a null or repeated pick clears Command.UserId.
-            if (value != null && value != _selectedUser)
+            // Same rule as SelectedCompany: a null pick clears Command.UserId.
+            if (value != null)
             {
                 _selectedUser = value;
                 Command.UserId = value.Id;

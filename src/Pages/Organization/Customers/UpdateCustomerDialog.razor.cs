@@ -33,7 +33,7 @@ public class UpdateCustomerDialogModel : UpdateDialogComponentBase<CustomerDto, 
         get => _selectedCompany;
         set
         {
-            if (value != null && value != _selectedCompany)
+            if (value != null)
             {
                 _selectedCompany = value;
                 Command.CompanyId = value.Id;
@@ -92,8 +92,8 @@ public class UpdateCustomerDialogModel : UpdateDialogComponentBase<CustomerDto, 
         get => _selectedUser;
         set
         {
-            // A null or repeated pick clears both the selection and Command.UserId.
-            if (value != null && value != _selectedUser)
+            // A null pick clears both the selection and Command.UserId.
+            if (value != null)
             {
                 _selectedUser = value;
                 Command.UserId = value.Id;
