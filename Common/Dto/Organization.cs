@@ -74,4 +74,5 @@ public class EncashEventDto : EntityDtoBase
     public DateTime RaisedAt { get; set; }
     public decimal BillsSum { get; set; }
     public decimal CoinsSum { get; set; }
+    public TimeSpan UtcOffset { get; set; }
 }

@@ -152,6 +152,7 @@ public class Store
                 break;
             case EncashEventDto encashEvent:
                 encashEvent.PostName = Posts.FirstOrDefault(p => p.Id == encashEvent.PostId)?.Name ?? "";
+                encashEvent.UtcOffset = CarWashes.FirstOrDefault(w => w.Id == Posts.FirstOrDefault(p => p.Id == encashEvent.PostId)?.CarWashId)?.UtcOffset ?? TimeSpan.Zero;
                 break;
         }
         return item;

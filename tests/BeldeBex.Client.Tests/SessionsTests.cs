@@ -64,8 +64,8 @@ public class SessionsTests : AppTest
     {
         await SignIn();
         var page = RenderPage<EncashEventsPage>("/EncashEventsPage");
-        page.WaitForAssertion(() => Assert.Equal(["d0000000-0000-0000-0000-000000000002 06.12.2026 20:00:00 Пост 2 3800 150",
-            "d0000000-0000-0000-0000-000000000001 05.12.2026 20:00:00 Пост 1 4500 320"], Rows(page)));
+        page.WaitForAssertion(() => Assert.Equal(["d0000000-0000-0000-0000-000000000002 06.12.2026 20:00:00 Пост 2 3800 150 03:00",
+            "d0000000-0000-0000-0000-000000000001 05.12.2026 20:00:00 Пост 1 4500 320 03:00"], Rows(page)));
 
         page.Find("th .mud-table-sort-label").Click();
         page.Find("th .mud-table-sort-label").Click();

@@ -158,6 +158,10 @@ namespace BeldeBex.Client.Pages.Organization.EncashEvents
             row.OpenComponent<MudTd>(54);
             row.AddAttribute(55, "ChildContent", (RenderFragment)(cell => cell.AddContent(56, context.CoinsSum)));
             row.CloseComponent();
+
+            row.OpenComponent<MudTd>(57);
+            row.AddAttribute(58, "ChildContent", (RenderFragment)(cell => cell.AddContent(59, ((TimeSpan?)context.UtcOffset).ToCommonFormat(false))));
+            row.CloseComponent();
         }
     }
 }
