@@ -41,8 +41,8 @@ namespace BeldeBex.Client.Extensions
 
         public ValueTask<string> SetupCustomEventCallback(Func<EventArgs, Task> callback)
         {
-            // Each call replaces the reference without disposing the earlier one, so Dispose
-            // releases only the latest.
+            // Each call releases the earlier reference before replacing it, so none stays pinned.
+            Reference?.Dispose();
             Reference = DotNetObjectReference.Create(new CustomEventHelper(callback));
             return _jsRuntime.InvokeAsync<string>("addCustomEventListener", Reference);
         }

@@ -66,11 +66,12 @@ public class CarWashesStatusPageModel : ComponentBase
 
     /// <summary>
     /// Any navigation cancels the token and disposes the timer, so the periodic refresh stops and
-    /// cannot be restarted on this instance.
+    /// cannot be restarted on this instance; the handler then lets go of the page.
     /// </summary>
     private void Navigation_LocationChanged(object? sender, Microsoft.AspNetCore.Components.Routing.LocationChangedEventArgs e) {
         _cts.Cancel();
         _refreshPostsTimer.Dispose();
+        Navigation.LocationChanged -= Navigation_LocationChanged;
     }
 
     /// <summary>
