@@ -151,8 +151,9 @@ public class Store
                 session.Duration = (session.ClosedAt ?? DateTime.Now) - session.CreatedAt;
                 break;
             case EncashEventDto encashEvent:
-                encashEvent.PostName = Posts.FirstOrDefault(p => p.Id == encashEvent.PostId)?.Name ?? "";
-                encashEvent.UtcOffset = CarWashes.FirstOrDefault(w => w.Id == Posts.FirstOrDefault(p => p.Id == encashEvent.PostId)?.CarWashId)?.UtcOffset ?? TimeSpan.Zero;
+                var encashPost = Posts.FirstOrDefault(p => p.Id == encashEvent.PostId);
+                encashEvent.PostName = encashPost?.Name ?? "";
+                encashEvent.UtcOffset = CarWashes.FirstOrDefault(w => w.Id == encashPost?.CarWashId)?.UtcOffset ?? TimeSpan.Zero;
                 break;
         }
         return item;
