@@ -67,7 +67,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                         if ((int)CurrentUser.Role >= (int)UserRole.Manager)
                         {
                             __builder5.OpenComponent<global::MudBlazor.MudButton>(23);
-                            __builder5.AddComponentParameter(24, "StartIcon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>"));
+                            __builder5.AddComponentParameter(24, "StartIcon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Add));
                             __builder5.AddComponentParameter(25, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
                             // The callback receiver is this page, so the page re-renders after
                             // AddDefaultDiscountProgram finishes.
@@ -155,7 +155,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                         if ((int)CurrentUser.Role >= (int)UserRole.Manager)
                         {
                             __builder5.OpenComponent<global::MudBlazor.MudIconButton>(58);
-                            __builder5.AddComponentParameter(59, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 17.25V21h3.75L17.81 9.94l-3.75-3.75L3 17.25zM20.71 7.04c.39-.39.39-1.02 0-1.41l-2.34-2.34c-.39-.39-1.02-.39-1.41 0l-1.83 1.83 3.75 3.75 1.83-1.83z\"/>"));
+                            __builder5.AddComponentParameter(59, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Edit));
                             // The lambda captures this row's item, so each edit button opens its
                             // own program.
                             __builder5.AddComponentParameter(60, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)(this), async () => await EditDefaultDiscountProgram(context))));
@@ -312,7 +312,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                         __builder5.OpenComponent<global::MudBlazor.MudIcon>(116);
                         // A down arrow means expanded and a right arrow means collapsed. The icon
                         // is chosen from the same flag the child row checks.
-                        __builder5.AddComponentParameter(117, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(context.IsShowPrograms ? "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M7.41 8.59L12 13.17l4.59-4.58L18 10l-6 6-6-6 1.41-1.41z\"/>" : "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M8.59 16.59L13.17 12 8.59 7.41 10 6l6 6-6 6-1.41-1.41z\"/>"));
+                        __builder5.AddComponentParameter(117, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(context.IsShowPrograms ? Icons.Material.Filled.KeyboardArrowDown : Icons.Material.Filled.KeyboardArrowRight));
                         __builder5.CloseComponent();
                     }
                     ));
@@ -403,7 +403,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                                 if ((int)CurrentUser.Role >= (int)UserRole.Manager)
                                                 {
                                                     __builder10.OpenComponent<global::MudBlazor.MudButton>(154);
-                                                    __builder10.AddComponentParameter(155, "StartIcon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>"));
+                                                    __builder10.AddComponentParameter(155, "StartIcon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Add));
                                                     __builder10.AddComponentParameter(156, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
                                                     // The lambda captures the group, so the new program
                                                     // is added to the group whose table was clicked.
@@ -509,7 +509,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                                 if ((int)CurrentUser.Role >= (int)UserRole.Manager)
                                                 {
                                                     __builder10.OpenComponent<global::MudBlazor.MudIconButton>(197);
-                                                    __builder10.AddComponentParameter(198, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 17.25V21h3.75L17.81 9.94l-3.75-3.75L3 17.25zM20.71 7.04c.39-.39.39-1.02 0-1.41l-2.34-2.34c-.39-.39-1.02-.39-1.41 0l-1.83 1.83 3.75 3.75 1.83-1.83z\"/>"));
+                                                    __builder10.AddComponentParameter(198, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Edit));
                                                     // Both the group and the program are passed, so the
                                                     // edit can find the right group table to refresh.
                                                     __builder10.AddComponentParameter(199, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, async () => await EditDiscountProgram(context, items_context))));

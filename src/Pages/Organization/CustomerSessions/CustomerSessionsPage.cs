@@ -17,12 +17,11 @@ namespace BeldeBex.Client.Pages.Organization.CustomerSessions
     public class CustomerSessionsPage : CustomerSessionsPageModel
     {
         /// <summary>
-        /// Icon constants hold raw SVG path markup, which MudIcon renders inline; the two chevrons
-        /// swap when a row's details are toggled.
+        /// The two chevrons swap when a row's details are toggled.
         /// </summary>
-        private const string ExpandedIcon = "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M7.41 8.59L12 13.17l4.59-4.58L18 10l-6 6-6-6 1.41-1.41z\"/>";
-        private const string CollapsedIcon = "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M8.59 16.59L13.17 12 8.59 7.41 10 6l6 6-6 6-1.41-1.41z\"/>";
-        private const string RefillIcon = "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M5 8h2v8H5zm7 0H9c-.55 0-1 .45-1 1v6c0 .55.45 1 1 1h3c.55 0 1-.45 1-1V9c0-.55-.45-1-1-1zm-1 6h-1v-4h1v4zm7-6h-3c-.55 0-1 .45-1 1v6c0 .55.45 1 1 1h3c.55 0 1-.45 1-1V9c0-.55-.45-1-1-1zm-1 6h-1v-4h1v4z\"/><path d=\"M4 6h16v12H4z\" fill=\"none\"/><path d=\"M2 4v16h20V4H2zm2 14V6h16v12H4z\"/>";
+        private const string ExpandedIcon = Icons.Material.Filled.KeyboardArrowDown;
+        private const string CollapsedIcon = Icons.Material.Filled.KeyboardArrowRight;
+        private const string RefillIcon = Icons.Material.Filled.Money;
         /// <summary>
         /// MudTablePager replaces the brace placeholders with the visible range and total count,
         /// e.g. "11-20 from 57".

@@ -14,18 +14,9 @@ namespace BeldeBex.Client.Pages.Organization.Customers;
 [Route("/CustomersPage")]
 public class CustomersPage : CustomersPageModel
 {
-    /// <summary>
-    /// Raw SVG path markup passed to MudIconButton.Icon, which accepts inline SVG content as well
-    /// as icon names.
-    /// </summary>
-    private const string BackIcon =
-        "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>";
-
-    private const string RefillIcon =
-        "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M5 8h2v8H5zm7 0H9c-.55 0-1 .45-1 1v6c0 .55.45 1 1 1h3c.55 0 1-.45 1-1V9c0-.55-.45-1-1-1zm-1 6h-1v-4h1v4zm7-6h-3c-.55 0-1 .45-1 1v6c0 .55.45 1 1 1h3c.55 0 1-.45 1-1V9c0-.55-.45-1-1-1zm-1 6h-1v-4h1v4z\"/><path d=\"M4 6h16v12H4z\" fill=\"none\"/><path d=\"M2 4v16h20V4H2zm2 14V6h16v12H4z\"/>";
-
-    private const string EditIcon =
-        "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M3 17.25V21h3.75L17.81 9.94l-3.75-3.75L3 17.25zM20.71 7.04c.39-.39.39-1.02 0-1.41l-2.34-2.34c-.39-.39-1.02-.39-1.41 0l-1.83 1.83 3.75 3.75 1.83-1.83z\"/>";
+    private const string BackIcon = Icons.Material.Filled.ArrowBack;
+    private const string RefillIcon = Icons.Material.Filled.Money;
+    private const string EditIcon = Icons.Material.Filled.Edit;
 
     /// <inheritdoc />
     protected override void BuildRenderTree(RenderTreeBuilder builder)
