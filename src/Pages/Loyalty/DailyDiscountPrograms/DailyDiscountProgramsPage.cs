@@ -64,7 +64,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                         // The role check compares the numeric values of the enum, so Manager and
                         // every role with a higher value see the add button. Reordering
                         // UserRole changes who can add programs.
-                        if ((int)CurrentUser.Role >= (int)UserRole.Manager)
+                        if (CurrentUser.Role >= UserRole.Manager)
                         {
                             __builder5.OpenComponent<global::MudBlazor.MudButton>(23);
                             __builder5.AddComponentParameter(24, "StartIcon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Add));
@@ -152,7 +152,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                     {
                         // Uses the same Manager-or-higher rule as the add button. Lower roles get
                         // an empty cell, so the column count stays the same for every user.
-                        if ((int)CurrentUser.Role >= (int)UserRole.Manager)
+                        if (CurrentUser.Role >= UserRole.Manager)
                         {
                             __builder5.OpenComponent<global::MudBlazor.MudIconButton>(58);
                             __builder5.AddComponentParameter(59, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Edit));
@@ -251,7 +251,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                     // The ID header is shown only to Administrator and higher. The matching cell
                     // in the row template uses the same check; if the two checks differ, the
                     // headers and cells go out of line.
-                    if ((int)CurrentUser.Role >= (int)UserRole.Admin)
+                    if (CurrentUser.Role >= UserRole.Admin)
                     {
                         __builder4.OpenComponent<global::MudBlazor.MudTh>(94);
                         __builder4.AddAttribute(95, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder5) =>
@@ -318,7 +318,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                     ));
                     __builder4.CloseComponent();
                     // Administrator-only ID cell; it pairs with the ID header check above.
-                    if ((int)CurrentUser.Role >= (int)UserRole.Admin)
+                    if (CurrentUser.Role >= UserRole.Admin)
                     {
                         __builder4.OpenComponent<global::MudBlazor.MudTd>(118);
                         __builder4.AddAttribute(119, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder5) =>
@@ -400,7 +400,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                             {
                                                 // Manager-or-higher rule again, this time for adding
                                                 // a program to this group.
-                                                if ((int)CurrentUser.Role >= (int)UserRole.Manager)
+                                                if (CurrentUser.Role >= UserRole.Manager)
                                                 {
                                                     __builder10.OpenComponent<global::MudBlazor.MudButton>(154);
                                                     __builder10.AddComponentParameter(155, "StartIcon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Add));
@@ -506,7 +506,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                             __builder9.OpenComponent<global::MudBlazor.MudTd>(195);
                                             __builder9.AddAttribute(196, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder10) =>
                                             {
-                                                if ((int)CurrentUser.Role >= (int)UserRole.Manager)
+                                                if (CurrentUser.Role >= UserRole.Manager)
                                                 {
                                                     __builder10.OpenComponent<global::MudBlazor.MudIconButton>(197);
                                                     __builder10.AddComponentParameter(198, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Edit));

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using MudBlazor;
 using BeldeBex.Common.Dto;
+using BeldeBex.Common.Dto.Users;
 using BeldeBex.Common.Extensions;
 
 namespace BeldeBex.Client.Pages.Organization.Companies;
@@ -53,10 +54,10 @@ public class CompaniesPage : CompaniesPageModel
         builder.AddAttribute(19, "ToolBarContent", (RenderFragment)(toolbar => { }));
         builder.AddAttribute(20, "HeaderContent", (RenderFragment)(header =>
         {
-            // Staff with a role value of 300 or above get an extra leading owner column; the same
+            // Admin and higher roles get an extra leading owner column; the same
             // threshold is checked again in RowTemplate, so the header and cell counts stay
             // aligned only while both checks use the same value.
-            if ((int)CurrentUser.Role >= 300)
+            if (CurrentUser.Role >= UserRole.Admin)
             {
                 header.OpenComponent<MudTh>(21);
                 header.AddAttribute(22, "ChildContent", (RenderFragment)(cell => cell.AddMarkupContent(23, "Владелец")));
@@ -111,7 +112,7 @@ public class CompaniesPage : CompaniesPageModel
         {
             // Must use the same threshold as the header check; if one changes without the other,
             // every cell shifts one column against its header.
-            if ((int)CurrentUser.Role >= 300)
+            if (CurrentUser.Role >= UserRole.Admin)
             {
                 row.OpenComponent<MudTd>(58);
                 row.AddAttribute(59, "ChildContent", (RenderFragment)(cell => cell.AddContent(60, context.OwnerName)));
@@ -172,9 +173,9 @@ public class CompaniesPage : CompaniesPageModel
                     tooltip.CloseComponent();
                 }));
                 cell.CloseComponent();
-                // Edit and delete are shown only to roles of 300 or above, matching the owner
+                // Edit and delete are shown only to Admin and higher roles, matching the owner
                 // column; the links to loyalty groups and customers appear for every role.
-                if ((int)CurrentUser.Role >= 300)
+                if (CurrentUser.Role >= UserRole.Admin)
                 {
                     cell.OpenComponent<MudIconButton>(104);
                     cell.AddComponentParameter(105, "Icon", Icons.Material.Filled.Edit);

@@ -7,6 +7,7 @@ using BeldeBex.Client.Services.Bl;
 using BeldeBex.Common;
 using BeldeBex.Common.CQRS.EncashEvents;
 using BeldeBex.Common.Dto;
+using BeldeBex.Common.Dto.Users;
 using BeldeBex.Common.Extensions;
 using BeldeBex.Common.Query;
 
@@ -54,16 +55,15 @@ namespace BeldeBex.Client.Pages.Organization.EncashEvents
     public class EncashEventsPage : EncashEventsPageModel
     {
         /// <summary>
-        /// Role values are compared as integers. Users whose role casts to 300 or above see the ID
-        /// column.
+        /// Admin and higher roles see the ID column.
         /// </summary>
-        private const int MinRoleToSeeId = 300;
+        private const UserRole MinRoleToSeeId = UserRole.Admin;
 
         /// <summary>
         /// Header and row both check this flag, so the ID cell appears or disappears in both places
         /// together.
         /// </summary>
-        private bool ShowId => (int)CurrentUser.Role >= MinRoleToSeeId;
+        private bool ShowId => CurrentUser.Role >= MinRoleToSeeId;
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
