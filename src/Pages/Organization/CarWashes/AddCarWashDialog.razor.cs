@@ -60,7 +60,7 @@ public class AddCarWashDialogModel : AddDialogComponentBase<CarWashDto, CreateCo
     /// An empty or null query returns every company. Otherwise a company matches when its name or
     /// city starts with the text, or its address contains it, ignoring case.
     /// </summary>
-    protected Task<IEnumerable<CompanyDto>> SearchCompanyOwners(string? arg) {
+    protected Task<IEnumerable<CompanyDto>> SearchCompanies(string? arg) {
         if (string.IsNullOrEmpty(arg))
             return Task.FromResult(_companies);
         

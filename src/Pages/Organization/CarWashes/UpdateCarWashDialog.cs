@@ -37,13 +37,13 @@ namespace BeldeBex.Client.Pages.Organization.CarWashes
                         {
                             content.OpenComponent<MudAutocomplete<CompanyDto>>(12);
                             content.AddComponentParameter(13, "Label", "Компания");
-                            content.AddComponentParameter(14, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CompanyDto>>>((value, _) => SearchCompanyOwners(value)));
+                            content.AddComponentParameter(14, "SearchFunc", new Func<string, CancellationToken, Task<IEnumerable<CompanyDto>>>((value, _) => SearchCompanies(value)));
                             content.AddComponentParameter(15, "Variant", Variant.Outlined);
                             // Shows name and address so companies sharing a name can be told apart
                             // in the list.
                             content.AddComponentParameter(16, "ToStringFunc", new Func<CompanyDto, string>(e => e != null ? e.CompanyName + " (" + e.Address + ")" : ""));
-                            content.AddComponentParameter(17, "Value", SelectedCompanyOwner);
-                            content.AddComponentParameter(18, "ValueChanged", EventCallback.Factory.Create<CompanyDto>(this, value => SelectedCompanyOwner = value));
+                            content.AddComponentParameter(17, "Value", SelectedCompany);
+                            content.AddComponentParameter(18, "ValueChanged", EventCallback.Factory.Create<CompanyDto>(this, value => SelectedCompany = value));
                             content.CloseComponent();
 
                             content.OpenComponent<MudSelect<TimeZoneInfo>>(20);

@@ -8,24 +8,24 @@ using System.ComponentModel.DataAnnotations;
 namespace BeldeBex.Client.Pages.Organization.CarWashes;
 
 /// <summary>
-/// Dialog for editing a car wash. It preselects the current owner and copies the company and time
+/// Dialog for editing a car wash. It preselects the current company and copies the company and time
 /// zone choices into the update command.
 /// </summary>
 public class UpdateCarWashDialogModel : UpdateDialogComponentBase<CarWashDto, UpdateCommand, ICarWashesApi>
 {
     [Inject]
     public required ICompaniesApi CompaniesApi { get; set; }
-    private CompanyDto? _selectedCompanyOwner;
-    protected CompanyDto? SelectedCompanyOwner {
-        get => _selectedCompanyOwner;
+    private CompanyDto? _selectedCompany;
+    protected CompanyDto? SelectedCompany {
+        get => _selectedCompany;
         set {
             // Choosing a company sets CompanyId. Clearing the picker resets CompanyId to null.
             if (value != null) {
-                _selectedCompanyOwner = value;
+                _selectedCompany = value;
                 Command.CompanyId = value.Id;
                 StateHasChanged();
             } else {
-                _selectedCompanyOwner = null;
+                _selectedCompany = null;
                 Command.CompanyId = null;
                 StateHasChanged();
             }
@@ -41,29 +41,29 @@ public class UpdateCarWashDialogModel : UpdateDialogComponentBase<CarWashDto, Up
         }
     }
     protected List<TimeZoneInfo> TimeZones = [];
-    private IEnumerable<CompanyDto> _owners = [];
+    private IEnumerable<CompanyDto> _companies = [];
     protected override async Task OnInitializedAsync()
     {
         // No time zone is preselected here, so Command.UtcOffset keeps its loaded value until the
         // user picks one.
         TimeZones = TimeZoneInfo.GetSystemTimeZones().ToList();
         var result = await CompaniesApi.Get(new Common.CQRS.Companies.GetQuery());
-        _owners = result.Items;
-        // Preselects the owner matching the command's CompanyId. If none matches, the setter
+        _companies = result.Items;
+        // Preselects the company matching the command's CompanyId. If none matches, the setter
         // clears CompanyId to null.
-        SelectedCompanyOwner = result.Items.FirstOrDefault(c => c.Id == Command.CompanyId);
+        SelectedCompany = result.Items.FirstOrDefault(c => c.Id == Command.CompanyId);
     }
 
     /// <summary>
-    /// An empty query returns every owner. Otherwise a company matches when its name starts with
+    /// An empty query returns every company. Otherwise a company matches when its name starts with
     /// the text or its address contains it, ignoring case. Unlike the add dialog, city is not
     /// searched.
     /// </summary>
-    protected Task<IEnumerable<CompanyDto>> SearchCompanyOwners(string? arg) {
+    protected Task<IEnumerable<CompanyDto>> SearchCompanies(string? arg) {
         if (string.IsNullOrEmpty(arg))
-            return Task.FromResult(_owners);
+            return Task.FromResult(_companies);
         
-        return Task.FromResult(_owners.Where(c => 
+        return Task.FromResult(_companies.Where(c => 
             c.CompanyName.StartsWith(arg, StringComparison.InvariantCultureIgnoreCase) 
             || c.Address.Contains(arg, StringComparison.InvariantCultureIgnoreCase)));
     }

@@ -50,9 +50,8 @@ public class UpdateCustomerDialogModel : UpdateDialogComponentBase<CustomerDto, 
 
     protected override async Task OnInitializedAsync()
     {
-        // The value is a role, not a company id; any role ranked below UserRole.Admin sets IsNotAdmin.
-        var companyId = (await AuthService.GetCurrentUser()).Role;
-        IsNotAdmin = companyId < UserRole.Admin;
+        var role = (await AuthService.GetCurrentUser()).Role;
+        IsNotAdmin = role < UserRole.Admin;
         var companies = await CompaniesApi.Get(new CompaniesGetQuery());
         _companies = companies.Items;
         var users = await UsersApi.Get(new UsersGetQuery());
