@@ -27,7 +27,7 @@ namespace BeldeBex.Client.Pages.Users
                 content.OpenComponent<EditForm>(0);
                 // Command is the same instance that HandleValidSubmit sends, so every field writes
                 // straight into it.
-                content.AddAttribute(1, "Model", (object)Command);
+                content.AddAttribute(1, "Model", Command);
                 content.AddAttribute(2, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, HandleValidSubmit));
                 // OnValidSubmit fires only after DataAnnotationsValidator passes, so invalid input
                 // never reaches the API.

@@ -50,7 +50,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
         private void BuildDefaultProgramsTable(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudTable<DailyBonuseProgramDto>>(12);
-            builder.AddComponentParameter(13, "Items", (IEnumerable<DailyBonuseProgramDto>)DefaultBonusePrograms.Items);
+            builder.AddComponentParameter(13, "Items", DefaultBonusePrograms.Items);
             builder.AddComponentParameter(14, "Hover", true);
             builder.AddComponentParameter(15, "Bordered", true);
             builder.AddComponentParameter(16, "Dense", true);
@@ -81,8 +81,8 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
                 // A program that runs around the clock has no time window. It shows one label in
                 // the start column and leaves the end column empty, so the row keeps the same
                 // number of cells as the header.
-                AddCell(row, 64, context.IsAroundTheClock ? "Круглосуточно" : ((DailyLoyaltyProgramDtoBase)context).From.ToCommonFormat(false));
-                AddCell(row, 68, context.IsAroundTheClock ? "" : ((DailyLoyaltyProgramDtoBase)context).To.ToCommonFormat(false));
+                AddCell(row, 64, context.IsAroundTheClock ? "Круглосуточно" : context.From.ToCommonFormat(false));
+                AddCell(row, 68, context.IsAroundTheClock ? "" : context.To.ToCommonFormat(false));
                 AddCell(row, 72, context.ValidDays);
                 AddCell(row, 76, context.IsEnabled ? "Да" : "Нет");
                 AddEditCell(row, 80, async () => await EditDefaultBonuseProgram(context));
@@ -97,7 +97,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
         private void BuildGroupsTable(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudTable<CarWashLoyaltyGroupsTable<DailyBonuseProgramDto>>>(107);
-            builder.AddComponentParameter(108, "Items", (IEnumerable<CarWashLoyaltyGroupsTable<DailyBonuseProgramDto>>)Results.Items);
+            builder.AddComponentParameter(108, "Items", Results.Items);
             builder.AddComponentParameter(109, "Hover", true);
             builder.AddComponentParameter(110, "Bordered", true);
             builder.AddComponentParameter(111, "Dense", true);
@@ -113,7 +113,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
                 header.AddComponentParameter(117, "Style", "width: 80px");
                 header.CloseComponent();
                 // The ID column is added only for Admin or higher. The row template checks
-                // the same condition at line 131, so header and cells stay aligned.
+                // the same condition, so header and cells stay aligned.
                 if (CurrentUser.Role >= UserRole.Admin)
                 {
                     header.OpenComponent<MudTh>(118);
@@ -151,11 +151,11 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
                 row.CloseComponent();
                 if (CurrentUser.Role >= UserRole.Admin)
                 {
-                    AddCell(row, 142, ((EntityDtoBase)context).Id);
+                    AddCell(row, 142, context.Id);
                 }
                 AddCell(row, 145, context.Name);
                 AddCell(row, 149, context.Description);
-                AddCell(row, 153, ((EntityDtoBase)context).CreatedAt.ToCommonFormat());
+                AddCell(row, 153, context.CreatedAt.ToCommonFormat());
             }));
             // Child content is rendered below every group row. The check inside decides whether
             // anything actually appears.
@@ -206,7 +206,7 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
         {
             builder.OpenComponent<MudTable<DailyBonuseProgramDto>>(168);
             // Only group.Items is passed here. Rows are still loaded per group by LoadItems.
-            builder.AddComponentParameter(169, "Items", (IEnumerable<DailyBonuseProgramDto>)group.Items);
+            builder.AddComponentParameter(169, "Items", group.Items);
             builder.AddComponentParameter(170, "Hover", true);
             builder.AddComponentParameter(171, "Bordered", true);
             builder.AddComponentParameter(172, "Dense", true);
@@ -220,15 +220,15 @@ namespace BeldeBex.Client.Pages.Loyalty.DailyBonusePrograms
                 AddHeaderCell(header, 185, "Бонус, ₽");
                 AddHeaderCell(header, 189, "Начало действия");
                 AddHeaderCell(header, 193, "Окончание действия");
-                // This empty header pairs with the edit cell at line 196.
+                // This empty header pairs with the edit cell of the row template.
                 header.OpenComponent<MudTh>(197);
                 header.CloseComponent();
             }));
             builder.AddAttribute(198, "RowTemplate", (RenderFragment<DailyBonuseProgramDto>)(item => row =>
             {
                 AddCell(row, 199, item.Sum);
-                AddCell(row, 203, ((DailyLoyaltyProgramDtoBase)item).From.ToCommonFormat(false));
-                AddCell(row, 207, ((DailyLoyaltyProgramDtoBase)item).To.ToCommonFormat(false));
+                AddCell(row, 203, item.From.ToCommonFormat(false));
+                AddCell(row, 207, item.To.ToCommonFormat(false));
                 // Both the group and the item are passed, so the edit is tied to the group whose
                 // table needs reloading.
                 AddEditCell(row, 211, async () => await EditBonuseProgram(group, item));

@@ -25,7 +25,7 @@ public partial class AddCompanyDialog : AddCompanyDialogModel
         builder.OpenComponent<EditForm>(0);
         builder.AddComponentParameter(1, "Model", Command);
         builder.AddComponentParameter(2, "OnValidSubmit",
-            EventCallback.Factory.Create<EditContext>(this, new Func<EditContext, Task>(HandleValidSubmit)));
+            EventCallback.Factory.Create<EditContext>(this, HandleValidSubmit));
         // The render fragment ignores the form's edit context; each field binds through its "For"
         // expression, which resolves against the EditContext that EditForm cascades.
         builder.AddAttribute(3, "ChildContent", (RenderFragment<EditContext>)(context => RenderForm));
@@ -96,7 +96,7 @@ public partial class AddCompanyDialog : AddCompanyDialogModel
     private void RenderActions(RenderTreeBuilder builder)
     {
         builder.OpenComponent<MudButton>(0);
-        builder.AddComponentParameter(1, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, new Action(Cancel)));
+        builder.AddComponentParameter(1, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
         builder.AddAttribute(2, "ChildContent", (RenderFragment)(textBuilder => textBuilder.AddMarkupContent(0, "Отмена")));
         builder.CloseComponent();
 

@@ -50,7 +50,7 @@ namespace BeldeBex.Client.Pages.Organization.CustomerSessions
             builder.OpenComponent<MudTable<SessionTable>>(2);
             // Items is passed together with ServerData, and MudTable takes its rows from
             // ServerData. Results.Items only serves as the initial value.
-            builder.AddComponentParameter(3, "Items", (IEnumerable<SessionTable>)Results.Items);
+            builder.AddComponentParameter(3, "Items", Results.Items);
             builder.AddComponentParameter(4, "Hover", true);
             builder.AddComponentParameter(5, "Bordered", true);
             builder.AddComponentParameter(6, "Dense", true);
@@ -190,7 +190,7 @@ namespace BeldeBex.Client.Pages.Organization.CustomerSessions
         private void BuildRefillsTable(RenderTreeBuilder builder, SessionTable session)
         {
             builder.OpenComponent<MudTable<BalanceRefillDto>>(0);
-            builder.AddComponentParameter(1, "Items", (IEnumerable<BalanceRefillDto>)session.Refills);
+            builder.AddComponentParameter(1, "Items", session.Refills);
             builder.AddComponentParameter(2, "Hover", true);
             builder.AddComponentParameter(3, "Bordered", true);
             builder.AddComponentParameter(4, "Dense", true);
@@ -223,7 +223,7 @@ namespace BeldeBex.Client.Pages.Organization.CustomerSessions
         private void BuildPurchasesTable(RenderTreeBuilder builder, SessionTable session)
         {
             builder.OpenComponent<MudTable<PurchaseDto>>(0);
-            builder.AddComponentParameter(1, "Items", (IEnumerable<PurchaseDto>)session.Purchases);
+            builder.AddComponentParameter(1, "Items", session.Purchases);
             builder.AddComponentParameter(2, "Hover", true);
             builder.AddComponentParameter(3, "Bordered", true);
             builder.AddComponentParameter(4, "Dense", true);

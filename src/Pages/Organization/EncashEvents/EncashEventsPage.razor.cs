@@ -72,7 +72,7 @@ namespace BeldeBex.Client.Pages.Organization.EncashEvents
             builder.CloseComponent();
 
             builder.OpenComponent<MudTable<EncashEventDto>>(3);
-            builder.AddAttribute(4, "Items", (IEnumerable<EncashEventDto>)Results.Items);
+            builder.AddAttribute(4, "Items", Results.Items);
             builder.AddAttribute(5, "Hover", true);
             builder.AddAttribute(6, "Bordered", true);
             builder.AddAttribute(7, "Dense", true);
