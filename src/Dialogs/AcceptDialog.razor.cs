@@ -25,7 +25,7 @@ public class AcceptDialog : ComponentBase
         __builder2.AddAttribute(6, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) => {
             __builder3.OpenComponent<global::MudBlazor.MudButton>(7);
             // "Отмена" cancels the dialog, so the caller gets a cancelled result rather than data.
-            __builder3.AddComponentParameter(8, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Cancel)));
+            __builder3.AddComponentParameter(8, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Cancel));
             __builder3.AddAttribute(9, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                 __builder4.AddMarkupContent(10, "Отмена");
             }
@@ -35,9 +35,9 @@ public class AcceptDialog : ComponentBase
             __builder3.OpenComponent<global::MudBlazor.MudButton>(12);
             // The confirm button is the only path that closes the dialog with a non-cancelled
             // result.
-            __builder3.AddComponentParameter(13, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ConfirmClick)));
-            __builder3.AddComponentParameter(14, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>(global::MudBlazor.Variant.Filled));
-            __builder3.AddComponentParameter(15, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Error));
+            __builder3.AddComponentParameter(13, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ConfirmClick));
+            __builder3.AddComponentParameter(14, "Variant", global::MudBlazor.Variant.Filled);
+            __builder3.AddComponentParameter(15, "Color", global::MudBlazor.Color.Error);
             __builder3.AddComponentParameter(16, "Class", "ml-auto");
             __builder3.AddAttribute(17, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) => {
                 __builder4.OpenComponent<global::MudBlazor.MudText>(18);

@@ -23,11 +23,10 @@ public class AddDailyBonuseProgramDialog : AddDailyBonuseProgramDialogModel
             __builder2.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.EditForm>(2);
             // Command is the object that is validated and submitted. Replacing the Command
             // instance gives the form a new model, which loses the current validation state.
-            __builder2.AddComponentParameter(3, "Model", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<object>((global::System.Object)(
-                Command)));
+            __builder2.AddComponentParameter(3, "Model", Command);
             // HandleValidSubmit runs only after validation of Command succeeds. A submit with
             // errors shows messages and never reaches it.
-            __builder2.AddComponentParameter(4, "OnValidSubmit", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Forms.EditContext>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Forms.EditContext>((object)this, new global::System.Func<global::Microsoft.AspNetCore.Components.Forms.EditContext, global::System.Threading.Tasks.Task>(HandleValidSubmit))));
+            __builder2.AddComponentParameter(4, "OnValidSubmit", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Forms.EditContext>(this, HandleValidSubmit));
             __builder2.AddAttribute(5, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment<Microsoft.AspNetCore.Components.Forms.EditContext>)((context) => __builder3 =>
             {
                 // The validator must sit inside the EditForm's child content to pick up its
@@ -51,39 +50,33 @@ public class AddDailyBonuseProgramDialog : AddDailyBonuseProgramDialogModel
                         __builder5.OpenComponent<global::MudBlazor.MudNumericField<decimal>>(12);
                         // Min zero stops the field's own controls from going below 0. The rule is
                         // enforced by the field, not by Command.
-                        __builder5.AddComponentParameter(13, "Min", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<decimal>((global::System.Decimal)(decimal.Zero)));
-                        __builder5.AddComponentParameter(14, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((global::System.String)(
-                            "Порог, ₽")));
-                        __builder5.AddComponentParameter(15, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<decimal>((global::System.Decimal)(
-                            Command.Threshold)));
+                        __builder5.AddComponentParameter(13, "Min", decimal.Zero);
+                        __builder5.AddComponentParameter(14, "Label", "Порог, ₽");
+                        __builder5.AddComponentParameter(15, "Value", Command.Threshold);
                         // Each change writes the new value straight back to Command. The callback
                         // is created with this component as receiver, so the dialog re-renders
                         // after every edit.
-                        __builder5.AddComponentParameter(16, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<decimal>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Decimal>((object)this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, __value =>
-                            Command.Threshold = __value, Command.Threshold))));
+                        __builder5.AddComponentParameter(16, "ValueChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Decimal>(this, __value =>
+                            Command.Threshold = __value));
                         __builder5.CloseComponent();
                         __builder5.AddMarkupContent(17, "\n                    ");
                         __builder5.OpenComponent<global::MudBlazor.MudNumericField<decimal>>(18);
                         // The bonus has the same zero floor as the threshold. A threshold of 0
                         // with a bonus of 0 is still accepted by this field.
-                        __builder5.AddComponentParameter(19, "Min", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<decimal>((global::System.Decimal)(decimal.Zero)));
-                        __builder5.AddComponentParameter(20, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((global::System.String)(
-                            "Бонус, ₽")));
-                        __builder5.AddComponentParameter(21, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<decimal>((global::System.Decimal)(
-                            Command.Sum)));
-                        __builder5.AddComponentParameter(22, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<decimal>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Decimal>((object)this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, __value =>
-                            Command.Sum = __value, Command.Sum))));
+                        __builder5.AddComponentParameter(19, "Min", decimal.Zero);
+                        __builder5.AddComponentParameter(20, "Label", "Бонус, ₽");
+                        __builder5.AddComponentParameter(21, "Value", Command.Sum);
+                        __builder5.AddComponentParameter(22, "ValueChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Decimal>(this, __value =>
+                            Command.Sum = __value));
                         __builder5.CloseComponent();
                         __builder5.AddMarkupContent(23, "\n                    ");
                         __builder5.OpenComponent<global::MudBlazor.MudSwitch<bool>>(24);
-                        __builder5.AddComponentParameter(25, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((global::System.String)(
-                            "Круглосуточно")));
-                        __builder5.AddComponentParameter(26, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<bool>((global::System.Boolean)(
-                            Command.IsAroundTheClock)));
+                        __builder5.AddComponentParameter(25, "Label", "Круглосуточно");
+                        __builder5.AddComponentParameter(26, "Value", Command.IsAroundTheClock);
                         // Writing IsAroundTheClock here re-renders the card. That re-render adds
                         // or removes the time pickers below.
-                        __builder5.AddComponentParameter(27, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<bool>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Boolean>((object)this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, __value =>
-                            Command.IsAroundTheClock = __value, Command.IsAroundTheClock))));
+                        __builder5.AddComponentParameter(27, "ValueChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Boolean>(this, __value =>
+                            Command.IsAroundTheClock = __value));
                         __builder5.CloseComponent();
 
                         // The two time pickers are rendered only while the around-the-clock switch
@@ -97,14 +90,11 @@ public class AddDailyBonuseProgramDialog : AddDailyBonuseProgramDialogModel
                             // Validation messages for From are then attached to this field.
                             __builder5.AddComponentParameter(29, "For", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<System.Nullable<global::System.TimeSpan>>>>(() =>
                                 Command.From));
-                            __builder5.AddComponentParameter(30, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((global::System.String)(
-                                "Начало")));
-                            __builder5.AddComponentParameter(31, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>((global::MudBlazor.Variant)(
-                                Variant.Outlined)));
-                            __builder5.AddComponentParameter(32, "Time", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::System.TimeSpan>>((global::System.Nullable<global::System.TimeSpan>)(
-                                Command.From)));
-                            __builder5.AddComponentParameter(33, "TimeChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.Nullable<global::System.TimeSpan>>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Nullable<global::System.TimeSpan>>((object)this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, __value =>
-                                Command.From = __value, Command.From))));
+                            __builder5.AddComponentParameter(30, "Label", "Начало");
+                            __builder5.AddComponentParameter(31, "Variant", Variant.Outlined);
+                            __builder5.AddComponentParameter(32, "Time", Command.From);
+                            __builder5.AddComponentParameter(33, "TimeChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Nullable<global::System.TimeSpan>>(this, __value =>
+                                Command.From = __value));
                             __builder5.CloseComponent();
                             __builder5.AddMarkupContent(34, "\n                        ");
                             __builder5.OpenComponent<global::MudBlazor.MudTimePicker>(35);
@@ -113,14 +103,11 @@ public class AddDailyBonuseProgramDialog : AddDailyBonuseProgramDialogModel
                             // blocked here.
                             __builder5.AddComponentParameter(36, "For", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Linq.Expressions.Expression<global::System.Func<System.Nullable<global::System.TimeSpan>>>>(() =>
                                 Command.To));
-                            __builder5.AddComponentParameter(37, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((global::System.String)(
-                                "Конец")));
-                            __builder5.AddComponentParameter(38, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>((global::MudBlazor.Variant)(
-                                Variant.Outlined)));
-                            __builder5.AddComponentParameter(39, "Time", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Nullable<global::System.TimeSpan>>((global::System.Nullable<global::System.TimeSpan>)(
-                                Command.To)));
-                            __builder5.AddComponentParameter(40, "TimeChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::System.Nullable<global::System.TimeSpan>>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Nullable<global::System.TimeSpan>>((object)this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, __value =>
-                                Command.To = __value, Command.To))));
+                            __builder5.AddComponentParameter(37, "Label", "Конец");
+                            __builder5.AddComponentParameter(38, "Variant", Variant.Outlined);
+                            __builder5.AddComponentParameter(39, "Time", Command.To);
+                            __builder5.AddComponentParameter(40, "TimeChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Nullable<global::System.TimeSpan>>(this, __value =>
+                                Command.To = __value));
                             __builder5.CloseComponent();
                         }
 
@@ -128,14 +115,11 @@ public class AddDailyBonuseProgramDialog : AddDailyBonuseProgramDialogModel
                         // allowed by the field; any stricter rule would have to come from
                         // Command's annotations.
                         __builder5.OpenComponent<global::MudBlazor.MudNumericField<int>>(41);
-                        __builder5.AddComponentParameter(42, "Min", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>((global::System.Int32)(
-                            0)));
-                        __builder5.AddComponentParameter(43, "Label", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>((global::System.String)(
-                            "Действителен, дней")));
-                        __builder5.AddComponentParameter(44, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>((global::System.Int32)(
-                            Command.ValidDays)));
-                        __builder5.AddComponentParameter(45, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<int>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Int32>((object)this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback((object)this, __value =>
-                            Command.ValidDays = __value, Command.ValidDays))));
+                        __builder5.AddComponentParameter(42, "Min", 0);
+                        __builder5.AddComponentParameter(43, "Label", "Действителен, дней");
+                        __builder5.AddComponentParameter(44, "Value", Command.ValidDays);
+                        __builder5.AddComponentParameter(45, "ValueChanged", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::System.Int32>(this, __value =>
+                            Command.ValidDays = __value));
                         __builder5.CloseComponent();
                     }
                     ));
@@ -149,7 +133,7 @@ public class AddDailyBonuseProgramDialog : AddDailyBonuseProgramDialogModel
                         __builder5.OpenComponent<global::MudBlazor.MudButton>(49);
                         // Cancel is wrapped as a parameterless Action, so the mouse event
                         // arguments are discarded.
-                        __builder5.AddComponentParameter(50, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new global::System.Action(Cancel))));
+                        __builder5.AddComponentParameter(50, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, Cancel));
                         __builder5.AddAttribute(51, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder6 =>
                         {
                             __builder6.AddMarkupContent(52, "Отмена");
@@ -161,10 +145,8 @@ public class AddDailyBonuseProgramDialog : AddDailyBonuseProgramDialogModel
                         // As a submit button inside the form, this triggers validation and then
                         // OnValidSubmit. Changing it to a plain button would stop the form from
                         // submitting.
-                        __builder5.AddComponentParameter(55, "ButtonType", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.ButtonType>((global::MudBlazor.ButtonType)(
-                            ButtonType.Submit)));
-                        __builder5.AddComponentParameter(56, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>((global::MudBlazor.Color)(
-                            MudBlazor.Color.Error)));
+                        __builder5.AddComponentParameter(55, "ButtonType", ButtonType.Submit);
+                        __builder5.AddComponentParameter(56, "Color", MudBlazor.Color.Error);
                         __builder5.AddAttribute(57, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)(__builder6 =>
                         {
                             __builder6.AddMarkupContent(58, "Добавить");

@@ -27,7 +27,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
             __builder2.AddAttribute(4, "CardHeaderContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
             {
                 __builder3.OpenComponent<global::MudBlazor.MudText>(5);
-                __builder3.AddComponentParameter(6, "Typo", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Typo>(global::MudBlazor.Typo.h6));
+                __builder3.AddComponentParameter(6, "Typo", global::MudBlazor.Typo.h6);
                 __builder3.AddAttribute(7, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
                 {
                     __builder4.AddMarkupContent(8, "Скидочные программы по-умолчанию");
@@ -44,15 +44,15 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                 __builder3.OpenComponent<global::MudBlazor.MudTable<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>(12);
                 // Items is passed alongside ServerData. MudTable fetches rows through ServerData,
                 // so the rows shown come from LoadDefaultDiscountItems for the current TableState.
-                __builder3.AddComponentParameter(13, "Items", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Collections.Generic.IEnumerable<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>(DefaultDiscountPrograms.Items));
-                __builder3.AddComponentParameter(14, "Hover", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-                __builder3.AddComponentParameter(15, "Bordered", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-                __builder3.AddComponentParameter(16, "Dense", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
+                __builder3.AddComponentParameter(13, "Items", DefaultDiscountPrograms.Items);
+                __builder3.AddComponentParameter(14, "Hover", true);
+                __builder3.AddComponentParameter(15, "Bordered", true);
+                __builder3.AddComponentParameter(16, "Dense", true);
                 // Only the default table is virtualized. The group table and the nested tables
                 // render all rows of the current page.
-                __builder3.AddComponentParameter(17, "Virtualize", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
+                __builder3.AddComponentParameter(17, "Virtualize", true);
                 // Clicking a row does not select it, so the edit button is the only row action.
-                __builder3.AddComponentParameter(18, "SelectOnRowClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(false));
+                __builder3.AddComponentParameter(18, "SelectOnRowClick", false);
                 // Each paging or sorting change calls LoadDefaultDiscountItems again with the new
                 // TableState (page, page size, sort label).
                 __builder3.AddComponentParameter(19, "ServerData", (global::System.Func<global::MudBlazor.TableState, global::System.Threading.CancellationToken, global::System.Threading.Tasks.Task<global::MudBlazor.TableData<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>)(async (global::MudBlazor.TableState ts, global::System.Threading.CancellationToken _) => { return await LoadDefaultDiscountItems(ts); }));
@@ -67,11 +67,11 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                         if (CurrentUser.Role >= UserRole.Manager)
                         {
                             __builder5.OpenComponent<global::MudBlazor.MudButton>(23);
-                            __builder5.AddComponentParameter(24, "StartIcon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Add));
-                            __builder5.AddComponentParameter(25, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
+                            __builder5.AddComponentParameter(24, "StartIcon", Icons.Material.Filled.Add);
+                            __builder5.AddComponentParameter(25, "Color", global::MudBlazor.Color.Primary);
                             // The callback receiver is this page, so the page re-renders after
                             // AddDefaultDiscountProgram finishes.
-                            __builder5.AddComponentParameter(26, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)(this), new global::System.Func<global::System.Threading.Tasks.Task>(AddDefaultDiscountProgram))));
+                            __builder5.AddComponentParameter(26, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, AddDefaultDiscountProgram));
                             __builder5.AddAttribute(27, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder6) =>
                             {
                                 __builder6.AddMarkupContent(28, "Добавить скидочную программу");
@@ -155,10 +155,10 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                         if (CurrentUser.Role >= UserRole.Manager)
                         {
                             __builder5.OpenComponent<global::MudBlazor.MudIconButton>(58);
-                            __builder5.AddComponentParameter(59, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Edit));
+                            __builder5.AddComponentParameter(59, "Icon", Icons.Material.Filled.Edit);
                             // The lambda captures this row's item, so each edit button opens its
                             // own program.
-                            __builder5.AddComponentParameter(60, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)(this), async () => await EditDefaultDiscountProgram(context))));
+                            __builder5.AddComponentParameter(60, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, async () => await EditDefaultDiscountProgram(context)));
                             __builder5.CloseComponent();
                         }
                     }
@@ -169,7 +169,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                 __builder3.AddAttribute(61, "NoRecordsContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
                 {
                     __builder4.OpenComponent<global::MudBlazor.MudAlert>(62);
-                    __builder4.AddComponentParameter(63, "Severity", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Severity>(global::MudBlazor.Severity.Warning));
+                    __builder4.AddComponentParameter(63, "Severity", global::MudBlazor.Severity.Warning);
                     __builder4.AddAttribute(64, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder5) =>
                     {
                         // Shown when the loaded page has no rows.
@@ -211,7 +211,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
             __builder2.AddAttribute(75, "CardHeaderContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder3) =>
             {
                 __builder3.OpenComponent<global::MudBlazor.MudText>(76);
-                __builder3.AddComponentParameter(77, "Typo", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Typo>(global::MudBlazor.Typo.h6));
+                __builder3.AddComponentParameter(77, "Typo", global::MudBlazor.Typo.h6);
                 __builder3.AddAttribute(78, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
                 {
                     __builder4.AddMarkupContent(79, "Скидочные программы для групп лояльности");
@@ -228,11 +228,11 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                 // The outer table's rows are group wrappers (CarWashLoyaltyGroupsTable) that carry
                 // the group's programs, the expanded flag and a reference to the nested table.
                 __builder3.OpenComponent<global::MudBlazor.MudTable<global::BeldeBex.Client.Models.CarWashLoyaltyGroupsTable<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>(83);
-                __builder3.AddComponentParameter(84, "Items", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Collections.Generic.IEnumerable<global::BeldeBex.Client.Models.CarWashLoyaltyGroupsTable<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>(Results.Items));
-                __builder3.AddComponentParameter(85, "Hover", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-                __builder3.AddComponentParameter(86, "Bordered", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-                __builder3.AddComponentParameter(87, "Dense", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-                __builder3.AddComponentParameter(88, "SelectOnRowClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(false));
+                __builder3.AddComponentParameter(84, "Items", Results.Items);
+                __builder3.AddComponentParameter(85, "Hover", true);
+                __builder3.AddComponentParameter(86, "Bordered", true);
+                __builder3.AddComponentParameter(87, "Dense", true);
+                __builder3.AddComponentParameter(88, "SelectOnRowClick", false);
                 // Load is passed as a method group and supplies one page of groups for each
                 // TableState.
                 __builder3.AddComponentParameter(89, "ServerData", (global::System.Func<global::MudBlazor.TableState, global::System.Threading.CancellationToken, global::System.Threading.Tasks.Task<global::MudBlazor.TableData<global::BeldeBex.Client.Models.CarWashLoyaltyGroupsTable<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>>)((ts, _) => Load(ts)));
@@ -287,7 +287,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                         // requires the same change wherever Load reads the label.
                         __builder5.AddComponentParameter(108, "SortLabel", "CreatedAtSortDirection");
                         // The first load requests descending order by creation time, newest first.
-                        __builder5.AddComponentParameter(109, "InitialDirection", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.SortDirection>(global::MudBlazor.SortDirection.Descending));
+                        __builder5.AddComponentParameter(109, "InitialDirection", global::MudBlazor.SortDirection.Descending);
                         __builder5.AddAttribute(110, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder6) =>
                         {
                             __builder6.AddMarkupContent(111, "\n                        Создан\n                    ");
@@ -306,13 +306,13 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                     __builder4.OpenComponent<global::MudBlazor.MudTd>(113);
                     // The callback receiver is this page, so the page re-renders after the toggle
                     // and the child row appears or disappears.
-                    __builder4.AddComponentParameter(114, "onclick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)(this), () => { context.IsShowPrograms = !context.IsShowPrograms; }));
+                    __builder4.AddComponentParameter(114, "onclick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, () => { context.IsShowPrograms = !context.IsShowPrograms; }));
                     __builder4.AddAttribute(115, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder5) =>
                     {
                         __builder5.OpenComponent<global::MudBlazor.MudIcon>(116);
                         // A down arrow means expanded and a right arrow means collapsed. The icon
                         // is chosen from the same flag the child row checks.
-                        __builder5.AddComponentParameter(117, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(context.IsShowPrograms ? Icons.Material.Filled.KeyboardArrowDown : Icons.Material.Filled.KeyboardArrowRight));
+                        __builder5.AddComponentParameter(117, "Icon", context.IsShowPrograms ? Icons.Material.Filled.KeyboardArrowDown : Icons.Material.Filled.KeyboardArrowRight);
                         __builder5.CloseComponent();
                     }
                     ));
@@ -375,8 +375,8 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                             __builder5.AddAttribute(137, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder6) =>
                             {
                                 __builder6.OpenComponent<global::MudBlazor.MudCard>(138);
-                                __builder6.AddComponentParameter(139, "Elevation", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Int32>(5));
-                                __builder6.AddComponentParameter(140, "Outlined", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
+                                __builder6.AddComponentParameter(139, "Elevation", 5);
+                                __builder6.AddComponentParameter(140, "Outlined", true);
                                 __builder6.AddAttribute(141, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder7) =>
                                 {
                                     __builder7.OpenComponent<global::MudBlazor.MudCardContent>(142);
@@ -385,11 +385,11 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                         __builder8.OpenComponent<global::MudBlazor.MudTable<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>(144);
                                         // Items is set from the group's own list, while ServerData
                                         // below also supplies the rows for this group.
-                                        __builder8.AddComponentParameter(145, "Items", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Collections.Generic.IEnumerable<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>(context.Items));
-                                        __builder8.AddComponentParameter(146, "Hover", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-                                        __builder8.AddComponentParameter(147, "Bordered", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-                                        __builder8.AddComponentParameter(148, "Dense", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(true));
-                                        __builder8.AddComponentParameter(149, "SelectOnRowClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.Boolean>(false));
+                                        __builder8.AddComponentParameter(145, "Items", context.Items);
+                                        __builder8.AddComponentParameter(146, "Hover", true);
+                                        __builder8.AddComponentParameter(147, "Bordered", true);
+                                        __builder8.AddComponentParameter(148, "Dense", true);
+                                        __builder8.AddComponentParameter(149, "SelectOnRowClick", false);
                                         // LoadItems receives the group wrapper, so each nested
                                         // table loads only that group's programs.
                                         __builder8.AddComponentParameter(150, "ServerData", (global::System.Func<global::MudBlazor.TableState, global::System.Threading.CancellationToken, global::System.Threading.Tasks.Task<global::MudBlazor.TableData<global::BeldeBex.Common.Dto.Loyalty.DailyDiscountProgramDto>>>)(async (global::MudBlazor.TableState ts, global::System.Threading.CancellationToken _) => { return await LoadItems(ts, context); }));
@@ -403,11 +403,11 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                                 if (CurrentUser.Role >= UserRole.Manager)
                                                 {
                                                     __builder10.OpenComponent<global::MudBlazor.MudButton>(154);
-                                                    __builder10.AddComponentParameter(155, "StartIcon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Add));
-                                                    __builder10.AddComponentParameter(156, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Primary));
+                                                    __builder10.AddComponentParameter(155, "StartIcon", Icons.Material.Filled.Add);
+                                                    __builder10.AddComponentParameter(156, "Color", global::MudBlazor.Color.Primary);
                                                     // The lambda captures the group, so the new program
                                                     // is added to the group whose table was clicked.
-                                                    __builder10.AddComponentParameter(157, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, async () => await AddDiscountProgram(context))));
+                                                    __builder10.AddComponentParameter(157, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, async () => await AddDiscountProgram(context)));
                                                     __builder10.AddAttribute(158, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder11) =>
                                                     {
                                                         __builder11.AddMarkupContent(159, "Добавить скидочную программу");
@@ -509,10 +509,10 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                                 if (CurrentUser.Role >= UserRole.Manager)
                                                 {
                                                     __builder10.OpenComponent<global::MudBlazor.MudIconButton>(197);
-                                                    __builder10.AddComponentParameter(198, "Icon", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>(Icons.Material.Filled.Edit));
+                                                    __builder10.AddComponentParameter(198, "Icon", Icons.Material.Filled.Edit);
                                                     // Both the group and the program are passed, so the
                                                     // edit can find the right group table to refresh.
-                                                    __builder10.AddComponentParameter(199, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, async () => await EditDiscountProgram(context, items_context))));
+                                                    __builder10.AddComponentParameter(199, "OnClick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, async () => await EditDiscountProgram(context, items_context)));
                                                     __builder10.CloseComponent();
                                                 }
                                             }
@@ -523,7 +523,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                         __builder8.AddAttribute(200, "NoRecordsContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder9) =>
                                         {
                                             __builder9.OpenComponent<global::MudBlazor.MudAlert>(201);
-                                            __builder9.AddComponentParameter(202, "Severity", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Severity>(global::MudBlazor.Severity.Warning));
+                                            __builder9.AddComponentParameter(202, "Severity", global::MudBlazor.Severity.Warning);
                                             __builder9.AddAttribute(203, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder10) =>
                                             {
                                                 __builder10.AddMarkupContent(204, "Нет програм. Добавьте первую.");
@@ -567,10 +567,10 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                 __builder3.AddAttribute(210, "PagerContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder4) =>
                 {
                     __builder4.OpenComponent<global::MudBlazor.MudTablePager>(211);
-                    __builder4.AddComponentParameter(212, "InfoFormat", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("{first_item}-{last_item} from {all_items}"));
+                    __builder4.AddComponentParameter(212, "InfoFormat", "{first_item}-{last_item} from {all_items}");
                     // This pager uses a Russian rows-per-page label, unlike the nested and default
                     // tables.
-                    __builder4.AddComponentParameter(213, "RowsPerPageString", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<System.String>("Элементов на странице"));
+                    __builder4.AddComponentParameter(213, "RowsPerPageString", "Элементов на странице");
                     __builder4.CloseComponent();
                 }
                 ));

@@ -25,10 +25,10 @@ public class UpdateCompanyDialog : UpdateCompanyDialogModel
             __builder2.OpenComponent<global::Microsoft.AspNetCore.Components.Forms.EditForm>(2);
             // Binding the form to Command means the DataAnnotationsValidator below checks the
             // attributes on Command, not on SelectedCompanyOwner.
-            __builder2.AddComponentParameter(3, "Model", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Object>(Command));
+            __builder2.AddComponentParameter(3, "Model", Command);
             // HandleValidSubmit runs only after every validation rule on Command passes. An
             // invalid form never reaches it.
-            __builder2.AddComponentParameter(4, "OnValidSubmit", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Forms.EditContext>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Forms.EditContext>(this, HandleValidSubmit)));
+            __builder2.AddComponentParameter(4, "OnValidSubmit", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Forms.EditContext>(this, HandleValidSubmit));
             __builder2.AddAttribute(5, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment<global::Microsoft.AspNetCore.Components.Forms.EditContext>)((context) => (__builder3) => {
                 // Without this validator the form would report every submit as valid, and
                 // OnValidSubmit would fire even with missing or malformed fields.
@@ -46,31 +46,31 @@ public class UpdateCompanyDialog : UpdateCompanyDialogModel
                         // The autocomplete calls SearchCompanyOwners with the typed text and lists
                         // whatever it returns.
                         __builder5.AddComponentParameter(14, "SearchFunc", new global::System.Func<global::System.String, global::System.Threading.CancellationToken, global::System.Threading.Tasks.Task<global::System.Collections.Generic.IEnumerable<BeldeBex.Common.Dto.Users.CompanyOwnerDto>>>((value, _) => this.SearchCompanyOwners(value)));
-                        __builder5.AddComponentParameter(15, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Variant>(global::MudBlazor.Variant.Outlined));
+                        __builder5.AddComponentParameter(15, "Variant", global::MudBlazor.Variant.Outlined);
                         // Shows an owner as "Name (Address)". For example, Name "Alpha" and
                         // Address "Main 1" display as "Alpha (Main 1)". A null field shows as an
                         // empty part, because string concatenation treats null as empty.
                         __builder5.AddComponentParameter(16, "ToStringFunc", new global::System.Func<BeldeBex.Common.Dto.Users.CompanyOwnerDto, string>(e => e != null ? ((e.Name + " (") + e.Address) + ")" : ""));
-                        __builder5.AddComponentParameter(17, "Value", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::BeldeBex.Common.Dto.Users.CompanyOwnerDto>(SelectedCompanyOwner));
+                        __builder5.AddComponentParameter(17, "Value", SelectedCompanyOwner);
                         // Writes the picked owner back to SelectedCompanyOwner so the next render
                         // shows the new choice.
-                        __builder5.AddComponentParameter(18, "ValueChanged", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::BeldeBex.Common.Dto.Users.CompanyOwnerDto>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::BeldeBex.Common.Dto.Users.CompanyOwnerDto>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => SelectedCompanyOwner = __value, SelectedCompanyOwner))));
+                        __builder5.AddComponentParameter(18, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::BeldeBex.Common.Dto.Users.CompanyOwnerDto>(this, __value => SelectedCompanyOwner = __value));
                         __builder5.CloseComponent();
                         __builder5.AddMarkupContent(19, "\n\n                    ");
                         // The () => Command.CompanyName expression ties validation messages for
                         // that property to this field. The same pattern repeats for Region, City,
                         // Address, Inn and Ogrn below.
-                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_0(__builder5, 20, 21, () => Command.CompanyName, 22, "Название", 23, global::MudBlazor.Variant.Outlined, 24, Command.CompanyName, 25, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Command.CompanyName = __value, Command.CompanyName)));
+                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_0(__builder5, 20, 21, () => Command.CompanyName, 22, "Название", 23, global::MudBlazor.Variant.Outlined, 24, Command.CompanyName, 25, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => Command.CompanyName = __value));
                         __builder5.AddMarkupContent(26, "\n                    ");
-                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_1(__builder5, 27, 28, () => Command.Region, 29, "Регион", 30, global::MudBlazor.Variant.Outlined, 31, Command.Region, 32, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Command.Region = __value, Command.Region)));
+                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_1(__builder5, 27, 28, () => Command.Region, 29, "Регион", 30, global::MudBlazor.Variant.Outlined, 31, Command.Region, 32, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => Command.Region = __value));
                         __builder5.AddMarkupContent(33, "\n                    ");
-                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_2(__builder5, 34, 35, () => Command.City, 36, "Город/Населённый пункт", 37, global::MudBlazor.Variant.Outlined, 38, Command.City, 39, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Command.City = __value, Command.City)));
+                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_2(__builder5, 34, 35, () => Command.City, 36, "Город/Населённый пункт", 37, global::MudBlazor.Variant.Outlined, 38, Command.City, 39, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => Command.City = __value));
                         __builder5.AddMarkupContent(40, "\n                    ");
-                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_3(__builder5, 41, 42, () => Command.Address, 43, "Адрес", 44, global::MudBlazor.Variant.Outlined, 45, Command.Address, 46, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Command.Address = __value, Command.Address)));
+                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_3(__builder5, 41, 42, () => Command.Address, 43, "Адрес", 44, global::MudBlazor.Variant.Outlined, 45, Command.Address, 46, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => Command.Address = __value));
                         __builder5.AddMarkupContent(47, "\n                    ");
-                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_4(__builder5, 48, 49, () => Command.Inn, 50, "ИНН", 51, global::MudBlazor.Variant.Outlined, 52, Command.Inn, 53, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Command.Inn = __value, Command.Inn)));
+                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_4(__builder5, 48, 49, () => Command.Inn, 50, "ИНН", 51, global::MudBlazor.Variant.Outlined, 52, Command.Inn, 53, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => Command.Inn = __value));
                         __builder5.AddMarkupContent(54, "\n                    ");
-                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_5(__builder5, 55, 56, () => Command.Ogrn, 57, "ОГРН", 58, global::MudBlazor.Variant.Outlined, 59, Command.Ogrn, 60, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, __value => Command.Ogrn = __value, Command.Ogrn)));
+                        global::__Blazor.BeldeBex.Client.Pages.Organization.Companies.UpdateCompanyDialog.TypeInference.CreateMudTextField_5(__builder5, 55, 56, () => Command.Ogrn, 57, "ОГРН", 58, global::MudBlazor.Variant.Outlined, 59, Command.Ogrn, 60, global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, __value => Command.Ogrn = __value));
                     }
                     ));
                     __builder4.CloseComponent();
@@ -80,7 +80,7 @@ public class UpdateCompanyDialog : UpdateCompanyDialogModel
                         __builder5.OpenComponent<global::MudBlazor.MudButton>(64);
                         // Cancel closes the dialog without submitting, so validation never runs on
                         // this path.
-                        __builder5.AddComponentParameter(65, "OnClick", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::Microsoft.AspNetCore.Components.EventCallback<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>>(Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, this.Cancel)));
+                        __builder5.AddComponentParameter(65, "OnClick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, this.Cancel));
                         __builder5.AddAttribute(66, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                             __builder6.AddMarkupContent(67, "Отмена");
                         }
@@ -90,8 +90,8 @@ public class UpdateCompanyDialog : UpdateCompanyDialogModel
                         __builder5.OpenComponent<global::MudBlazor.MudButton>(69);
                         // As a Submit button inside the EditForm, it triggers validation first.
                         // Saving happens only through OnValidSubmit.
-                        __builder5.AddComponentParameter(70, "ButtonType", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.ButtonType>(global::MudBlazor.ButtonType.Submit));
-                        __builder5.AddComponentParameter(71, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::MudBlazor.Color>(global::MudBlazor.Color.Error));
+                        __builder5.AddComponentParameter(70, "ButtonType", global::MudBlazor.ButtonType.Submit);
+                        __builder5.AddComponentParameter(71, "Color", global::MudBlazor.Color.Error);
                         __builder5.AddAttribute(72, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((__builder6) => {
                             __builder6.AddMarkupContent(73, "Сохранить");
                         }
