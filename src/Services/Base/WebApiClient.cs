@@ -44,8 +44,7 @@ namespace BeldeBex.Client.Services.Base
                 var response = await _client.ApiGet(uri, jwt);
                 if (response.IsSuccessStatusCode)
                 {
-                    var result = await response.Content.ReadFromJsonAsync<T>();
-                    return result;
+                    return await response.Content.ReadFromJsonAsync<T>();
                 }
                 // Falls through to return default once the error has been shown.
                 await HandleUnsuccessResponse(response);
@@ -70,8 +69,7 @@ namespace BeldeBex.Client.Services.Base
                 var response = await _client.ApiGet(uri, jwt);
                 if (response.IsSuccessStatusCode)
                 {
-                    var result = await response.Content.ReadAs<PageableCollection<T>>();
-                    return result;
+                    return await response.Content.ReadAs<PageableCollection<T>>();
                 }
                 await HandleUnsuccessResponse(response);
                 // Empty collection, not null, on every failure path, matching the no-token case in
@@ -97,8 +95,7 @@ namespace BeldeBex.Client.Services.Base
                 {
                     // A successful status with an unreadable body throws into the catch and yields
                     // default.
-                    var result = await response.Content.ReadAs<T>();
-                    return result;
+                    return await response.Content.ReadAs<T>();
                 }
                 await HandleUnsuccessResponse(response);
             }
@@ -134,8 +131,7 @@ namespace BeldeBex.Client.Services.Base
                 var response = await _client.ApiPut(content, uri, jwt);
                 if (response.IsSuccessStatusCode)
                 {
-                    var result = await response.Content.ReadAs<T>();
-                    return result;
+                    return await response.Content.ReadAs<T>();
                 }
                 await HandleUnsuccessResponse(response);
             }
@@ -153,8 +149,7 @@ namespace BeldeBex.Client.Services.Base
                 var response = await _client.ApiPatch(content, uri, jwt);
                 if (response.IsSuccessStatusCode)
                 {
-                    var result = await response.Content.ReadAs<T>();
-                    return result;
+                    return await response.Content.ReadAs<T>();
                 }
                 await HandleUnsuccessResponse(response);
             }
@@ -226,7 +221,7 @@ namespace BeldeBex.Client.Services.Base
                     // Covers every other status, e.g. 404 or 409, with the server's status and
                     // detail text.
                     var problem = $"Code: {problemDetails.Status}, Error: {problemDetails.Detail}, traceId".AppendTraceId(problemDetails.TraceId);
-                    _messagePresenter.ShowError(problem, "Error"); ;
+                    _messagePresenter.ShowError(problem, "Error");
                     break;
             }
         }

@@ -27,9 +27,9 @@ public class LoyaltyGroupsPageModel
     /// </summary>
     protected override async Task Init(GetQuery query)
     {
-        var query2 = Navigation.ToAbsoluteUri(Navigation.Uri);
+        var uri = Navigation.ToAbsoluteUri(Navigation.Uri);
         
-        query.GetFromQueryString(query2.Query);
+        query.GetFromQueryString(uri.Query);
 
         var companyQuery = new Common.CQRS.Companies.GetQuery { Id = query.CompanyId, ItemsOnPage = 1, Page = 1 };
         var companies = await CompaniesApi.Get(companyQuery);

@@ -27,7 +27,7 @@ public class CustomersPageModel : PageWithCrudTableComponentBase<CustomerDto, Ge
         // The filter, including CompanyId, is read from the current URL before the table loads.
         var url = Navigation.ToAbsoluteUri(Navigation.Uri);
         query.GetFromQueryString(url.Query);
-        var c = await CompaniesApi.Get(new CompaniesGetQuery
+        var companies = await CompaniesApi.Get(new CompaniesGetQuery
         {
             Id = query.CompanyId,
             ItemsOnPage = 1,
@@ -35,7 +35,7 @@ public class CustomersPageModel : PageWithCrudTableComponentBase<CustomerDto, Ge
         });
         // First throws when no company has that id, so the page needs a valid CompanyId in its
         // URL.
-        Company = c.Items.First();
+        Company = companies.Items.First();
     }
 
     protected async Task RefillBalance(CustomerDto context)
