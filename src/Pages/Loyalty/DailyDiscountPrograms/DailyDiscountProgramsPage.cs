@@ -132,7 +132,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                         // The cast to DailyLoyaltyProgramDtoBase makes this read the base type's
                         // From. If the derived DTO declares its own From, that member is not used
                         // here. ToCommonFormat is called with false on both time columns.
-                        __builder5.AddContent(50, ((global::BeldeBex.Common.Dto.Loyalty.DailyLoyaltyProgramDtoBase)(context)).From.ToCommonFormat(false));
+                        __builder5.AddContent(50, context.From.ToCommonFormat(false));
                     }
                     ));
                     __builder4.CloseComponent();
@@ -142,7 +142,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                     {
                         // The cast selects the base type's To for the same reason as the start
                         // column.
-                        __builder5.AddContent(54, ((global::BeldeBex.Common.Dto.Loyalty.DailyLoyaltyProgramDtoBase)(context)).To.ToCommonFormat(false));
+                        __builder5.AddContent(54, context.To.ToCommonFormat(false));
                     }
                     ));
                     __builder4.CloseComponent();
@@ -479,7 +479,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                             {
                                                 // Around-the-clock programs show a label in the
                                                 // start column instead of a time.
-                                                __builder10.AddContent(185, items_context.IsAroundTheClock ? "Круглосуточно" : ((global::BeldeBex.Common.Dto.Loyalty.DailyLoyaltyProgramDtoBase)(items_context)).From.ToCommonFormat(false));
+                                                __builder10.AddContent(185, items_context.IsAroundTheClock ? "Круглосуточно" : items_context.From.ToCommonFormat(false));
                                             }
                                             ));
                                             __builder9.CloseComponent();
@@ -489,7 +489,7 @@ public class DailyDiscountProgramsPage : DailyDiscountProgramsPageModel
                                             {
                                                 // Around-the-clock programs leave the end column
                                                 // empty instead of showing a time.
-                                                __builder10.AddContent(189, items_context.IsAroundTheClock ? "" : ((global::BeldeBex.Common.Dto.Loyalty.DailyLoyaltyProgramDtoBase)(items_context)).To.ToCommonFormat(false));
+                                                __builder10.AddContent(189, items_context.IsAroundTheClock ? "" : items_context.To.ToCommonFormat(false));
                                             }
                                             ));
                                             __builder9.CloseComponent();
